@@ -1,0 +1,5 @@
+public class AtomicPowerup : RootPowerup {	
+	public override void DoAction(){
+		GameManager.EnterAtomicMode();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Inherits all behaviour unchanged.
+/// </summary>
+public class FaceGrindOutTransition : FaceGrinderTransition {
+}

@@ -238,17 +238,17 @@ public class GameManager : MonoBehaviour {
     if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
     {
       var cce = ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect;
-      var prevAmount = cce.blurring;
+      var prevAmount = cce.blurIterations;
       var start = Time.time;
       while (Time.time < start + instance.atomicLength)
       {
         var amount = (Time.time - start) / instance.atomicLength;
         amount = Mathf.Max(0f, Mathf.Min(amount, 1f));
-        cce.blurring = (int)(1 - amount);
+        cce.blurIterations = (int)(1 - amount);
         yield return new WaitForSeconds(.01f);
       }
       //Reset amount.
-      cce.blurring = prevAmount;
+      cce.blurIterations = prevAmount;
     }
     //Grey mode here.
     if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)

@@ -117,6 +117,7 @@ public class Globals : MonoBehaviour
     public GameObject shrinkDeathEffect;
     public static GameObject shrinkEffect { get { return s_Instance.shrinkDeathEffect; } }
     public static Globals i { get { return s_Instance; } }
+    public static GameObject myCamera { get { return Camera.main.gameObject; } }
     /// <summary>
     /// A static place to store all the global variables in the game.
     /// </summary>

@@ -4,9 +4,9 @@ using System.Collections;
 public class Jitter : MonoBehaviour {
 	
 	private Vector3 originalPosition;
-	public Rangef intensityX = new Rangef(-0.1f,0.1f);
-	public Rangef intensityY = new Rangef(-0.1f,0.1f);
-	public Rangef jitterDelay = new Rangef(0f,0.1f);
+	public Range intensityX = new Range(-0.1f,0.1f);
+	public Range intensityY = new Range(-0.1f,0.1f);
+	public Range jitterDelay = new Range(0f,0.1f);
 
 	IEnumerator Start () {
 		// Captured once so offsets never accumulate away from the start.

@@ -12,6 +12,12 @@ public class DrawArea
     public Vector3 canvasMin;
     public Vector3 canvasMax;
 
+    public DrawArea(Vector3 min, Vector3 max)
+    {
+        this.min = min;
+        this.max = max;
+    }
+
     public virtual Vector3 Point(Vector3 p)
     {
         Camera c = Camera.main;

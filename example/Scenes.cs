@@ -1,0 +1,543 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The project settings, the prefabs and the two scenes, built in code with blank art, silent clips
+/// and animation states of a plain length (engine scenes and assets are not part of the scripts).
+/// </summary>
+public static class Scenes
+{
+	public static string scoreServer = "http://127.0.0.1:8077";
+
+	static GameObject globalsPrefab, titlePrefab, levelScreenPrefab, survivalScreenPrefab, helpScreenPrefab, hudPrefab;
+	static GameObject daffyModel, marvinModel, walkingRobot, flyingRobot, burst, fadeOut, fadeIn, crosshair, targetCrosshair;
+	public static GameObject[] weapons;
+	public static GameObject scatterUpgrade, shrinkUpgrade;
+	public static GameObject healthPowerup, bombPowerup, atomicPowerup, scatterPowerup, scatterUpgradePowerup, shrinkPowerup, shrinkUpgradePowerup;
+	public static Tutorial tutorial;
+	static bool ready;
+
+	/// <summary>Settings, prefabs and scenes; prefs is the PlayerPrefs file (null: memory only).</summary>
+	public static void Setup(string prefs, string scores)
+	{
+		if (scores != null) scoreServer = scores;
+		Engine.prefsPath = prefs;
+		if (ready) return;
+		ready = true;
+		Engine.layers["Player"] = 8;
+		Engine.layers["Enemy"] = 9;
+		Engine.axes["Horizontal"] = new[] { "left", "right" };
+		Engine.axes["Vertical"] = new[] { "down", "up" };
+		Engine.buttons["Jump"] = "space";
+		Engine.buttons["RollModifier"] = "left shift";
+		Engine.buttons["Walk"] = "left ctrl";
+		Engine.buildingPrefabs = true;
+		BuildPrefabs();
+		Engine.buildingPrefabs = false;
+		Engine.Scene("Titles", Titles);
+		Engine.Scene("Game", Game);
+	}
+
+	// Helpers ----------------------------------------------------------------------------------
+
+	static GameObject Obj(string name, Transform parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		return go;
+	}
+
+	static T Add<T>(GameObject go) where T : Component { return (T)go.AddComponent(typeof(T)); }
+	static Texture Tex(string name) { return Engine.Texture(name, 64, 64); }
+	static AudioClip Clip(string name) { return Engine.Clip(name, 1); }
+	static AudioCrumb Crumb(string name) { AudioCrumb c = new AudioCrumb(); c.clip = Clip(name); return c; }
+
+	static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
+	{
+		BoxCollider b = Add<BoxCollider>(go);
+		b.size = size;
+		b.isTrigger = trigger;
+		return b;
+	}
+
+	static Animation States(GameObject go, float length, params string[] names)
+	{
+		Animation a = go.animation ?? Add<Animation>(go);
+		foreach (string n in names) Engine.AddState(a, n, length);
+		return a;
+	}
+
+	static ParticleEmitter Emitter(GameObject go, bool emit)
+	{
+		ParticleEmitter e = Add<ParticleEmitter>(go);
+		e.emit = emit;
+		Add<ParticleRenderer>(go);
+		return e;
+	}
+
+	// Prefabs ----------------------------------------------------------------------------------
+
+	static void BuildPrefabs()
+	{
+		burst = Obj("Burst");
+		Emitter(burst, false);
+		Add<ColorizeParticleBurst>(burst).colors = new[] { Color.red, Color.yellow, Color.green };
+		Add<DestroyAfterDelay>(burst);
+
+		fadeOut = Transition("Fade Out", false);
+		fadeIn = Transition("Fade In", true);
+
+		daffyModel = CharacterModel("daffy");
+		marvinModel = CharacterModel("marvin");
+
+		BuildWeapons();
+		walkingRobot = WalkingRobot();
+		flyingRobot = FlyingRobot();
+		BuildPowerups();
+		tutorial = Tutorial();
+
+		crosshair = Obj("Crosshair");
+		Add<GUITexture>(crosshair);
+		targetCrosshair = Obj("Target Crosshair");
+		Add<GUITexture>(targetCrosshair);
+
+		globalsPrefab = Globals();
+
+		helpScreenPrefab = Obj("Help Screen");
+		HelpScreenManager help = Add<HelpScreenManager>(helpScreenPrefab);
+		help.UIClick = Crumb("click");
+		help.windowRectWide = help.windowRectNarrow = new Rect(100, 50, 824, 458);
+
+		hudPrefab = Obj("In-Game GUI Manager");
+		Hud(hudPrefab);
+
+		titlePrefab = Obj("TitleScreenManager");
+		levelScreenPrefab = Obj("LevelScreenManager");
+		survivalScreenPrefab = Obj("SurvivalScreenManager");
+		LevelScreenManager level = Add<LevelScreenManager>(levelScreenPrefab);
+		SurvivalScreenManager survival = Add<SurvivalScreenManager>(survivalScreenPrefab);
+		Platform(level);
+		Platform(survival);
+		level.titleScreenManagerPrefab = survival.titleScreenManagerPrefab = TitleScreen(titlePrefab);
+	}
+
+	static void Platform(PlatformScreenManager s)
+	{
+		s.animationSlideTime = 0.5f;
+		s.UIClick = Crumb("click");
+		s.panelIn = Crumb("panel in");
+		s.panelOut = Crumb("panel out");
+		s.platform = Tex("platform");
+		s.platformGroupRectWide = s.platformGroupRectNarrow = new Rect(300, 200, 400, 300);
+		s.platformGroupSlide = new Rect(300, 600, 400, 300);
+	}
+
+	static TitleScreenManager TitleScreen(GameObject go)
+	{
+		TitleScreenManager t = Add<TitleScreenManager>(go);
+		Platform(t);
+		t.levelScreenManagerPrefab = (PlatformScreenManager)levelScreenPrefab.GetComponent(typeof(PlatformScreenManager));
+		t.survivalScreenManagerPrefab = (PlatformScreenManager)survivalScreenPrefab.GetComponent(typeof(PlatformScreenManager));
+		t.lockOn = Tex("lock on");
+		t.lockOff = Tex("lock off");
+		t.trophyOn = Tex("trophy on");
+		t.trophyOff = Tex("trophy off");
+		t.buttonSize = new Vector2(200, 50);
+		return t;
+	}
+
+	static GameObject Transition(string name, bool fadeIn)
+	{
+		GameObject go = Obj(name);
+		FaceGrinderTransition t = fadeIn ? Add<FaceGrinderTransition>(go) : Add<FaceGrindOutTransition>(go);
+		t.fadeIn = fadeIn;
+		t.winEmblem = Tex("win emblem");
+		t.blackness = Tex("blackness");
+		return go;
+	}
+
+	static readonly string[] playerStates = {
+		"idle1h", "run1h", "back1h", "knock", "idle2h", "run2h", "back2h", "pivotLeft", "pivotRight", "pivotLeft2h", "pivotRight2h",
+		"lookUp", "lookDown", "lookRight", "lookLeft", "dodgeRight", "dodgeRight2h", "dodgeLeft", "dodgeLeft2h", "dodgeFront",
+		"dodgeFront2h", "dodgeBack", "dodgeBack2h", "blink", "shoot1h", "shoot2h", "victory1h", "victory2h" };
+
+	static GameObject CharacterModel(string name)
+	{
+		GameObject model = Obj(name);
+		States(model, 0.5f, Array.ConvertAll(playerStates, s => name + "_" + s));
+		GameObject lumbar = Obj("lumbar", model.transform);
+		Obj("1 Handed Container", lumbar.transform).transform.localPosition = new Vector3(0.3f, 1, 0.3f);
+		Obj("2 Handed Container", lumbar.transform).transform.localPosition = new Vector3(0, 1, 0.4f);
+		return model;
+	}
+
+	static GameObject Bullet(string name, bool rocket)
+	{
+		GameObject b = Obj(name);
+		b.layer = 2;
+		Rigidbody body = Add<Rigidbody>(b);
+		body.useGravity = false;
+		Box(b, new Vector3(0.2f, 0.2f, 0.2f), true);
+		BulletHandler h;
+		if (rocket)
+		{
+			RocketHandler r = Add<RocketHandler>(b);
+			r.boom = burst;
+			r.fire = Obj("Fire", b.transform);
+			r.smoke = Emitter(Obj("Smoke", b.transform), true);
+			h = r;
+		}
+		else h = Add<BulletHandler>(b);
+		h.damage = 25;
+		h.hitEffect = burst;
+		h.lifeTimeInSeconds = 2;
+		return b;
+	}
+
+	static T Weapon<T>(string name, string tag) where T : WeaponHandler
+	{
+		GameObject w = Obj(name);
+		w.tag = tag;
+		T h = Add<T>(w);
+		h.sound = Clip(name + " shot");
+		Obj("Muzzle", w.transform).transform.localPosition = new Vector3(0, 0, 0.5f);
+		return h;
+	}
+
+	static GameObject BulletGun<T>(string name, string tag, bool rocket, bool twoHanded) where T : BulletWeaponHandler
+	{
+		T h = Weapon<T>(name, tag);
+		h.bullet = Bullet(name + " Bullet", rocket);
+		h.oneHandedAnimations = !twoHanded;
+		return h.gameObject;
+	}
+
+	static GameObject ShrinkRay<T>(string name, int bolts) where T : ShrinkRayHandler
+	{
+		T h = Weapon<T>(name, "ShrinkRay");
+		h.upgradedWeapon = bolts > 1;
+		h.gameObject.AddComponent(typeof(AudioSource));
+		for (int i = 0; i < bolts; i++)
+		{
+			GameObject bolt = Obj("Lightning " + i, h.transform);
+			Emitter(bolt, false);
+			LightningEmitter l = Add<LightningEmitter>(bolt);
+			l.startLight = Add<Light>(Obj("Start Light", bolt.transform));
+			l.endLight = Add<Light>(Obj("End Light", bolt.transform));
+		}
+		return h.gameObject;
+	}
+
+	static void BuildWeapons()
+	{
+		GameObject scatter = BulletGun<ScatterWeaponHandler>("Scatter Gun", "ScatterGun", false, true);
+		ScatterWeaponUpgradeHandler up = Weapon<ScatterWeaponUpgradeHandler>("Scatter Gun Upgrade", "ScatterGun");
+		up.bullet = Bullet("Scatter Gun Upgrade Bullet", false);
+		up.auxBullets = Bullet("Scatter Gun Upgrade Rocket", true);
+		up.oneHandedAnimations = false;
+		up.upgradedWeapon = true;
+		scatterUpgrade = up.gameObject;
+		GameObject shrink = ShrinkRay<ShrinkRayHandler>("Shrink Ray", 1);
+		shrinkUpgrade = ShrinkRay<ShrinkRayUpgradeHandler>("Shrink Ray Upgrade", 3);
+
+		PunchGunHandler punch = Weapon<PunchGunHandler>("Punch Gun", "PunchGun");
+		punch.oneHandedAnimations = false;
+		punch.hitEnemy = Clip("punch enemy");
+		punch.hitWall = Clip("punch wall");
+		punch.hitObject = Clip("punch object");
+		punch.hitEffect = burst;
+		GameObject piston = Obj("Piston", Obj("Arm", punch.transform).transform);
+		GameObject glove = Obj("Glove", piston.transform);
+		Box(glove, new Vector3(0.5f, 0.5f, 0.5f), true);
+		Add<GloveHandler>(glove);
+
+		// The key order FireWeapon's comment gives.
+		weapons = new[] {
+			BulletGun<BulletWeaponHandler>("Stun Gun", "StunGun", false, false),
+			BulletGun<BulletWeaponHandler>("Machine Gun", "MachineGun", false, true),
+			BulletGun<BulletWeaponHandler>("Grenade Launcher", "GrenadeLauncher", true, true),
+			BulletGun<BulletWeaponHandler>("Rocket Launcher", "RocketLauncher", true, true),
+			shrink, scatter,
+			BulletGun<BulletWeaponHandler>("Nano Gun", "NanoGun", false, false),
+			punch.gameObject };
+	}
+
+	static void Robot(GameObject r, int points)
+	{
+		r.tag = "Enemy";
+		r.layer = 9;
+		Add<AudioSource>(r);
+		DamageableRobot d = Add<DamageableRobot>(r);
+		d.points = points;
+		d.partExplosion = burst;
+		Add<VelocityTracker>(r);
+		Add<Shrinkable>(r);
+	}
+
+	static GameObject WalkingRobot()
+	{
+		GameObject r = Obj("Walking Robot");
+		Robot(r, 100);
+		Add<CharacterController>(r);
+		States(r, 0.5f, "robot_run", "robot_pivotRight", "robot_pivotLeft", "robot_idle");
+		States(r, 1, "robot_attack");
+		RobotAIScript ai = Add<RobotAIScript>(r);
+		ai.attackAnimation = r.animation["robot_attack"].clip;
+		ai.hitPlayer = Clip("robot hit");
+		return r;
+	}
+
+	static GameObject FlyingRobot()
+	{
+		GameObject r = Obj("Flying Robot");
+		Robot(r, 150);
+		Add<Rigidbody>(r).useGravity = false;
+		Box(r, new Vector3(1, 1, 1), false);
+		FlyingRobotAI ai = Add<FlyingRobotAI>(r);
+		ai.meshTransform = Obj("Mesh", r.transform).transform;
+		ai.laserL = Add<LineRenderer>(Obj("Laser L", r.transform));
+		ai.laserR = Add<LineRenderer>(Obj("Laser R", r.transform));
+		ai.laserSparks = Obj("Laser Sparks", r.transform);
+		ai.hoverRings = Obj("Hover Rings", r.transform);
+		ai.jet = Obj("Jet", r.transform);
+		return r;
+	}
+
+	static T Powerup<T>(string name) where T : RootPowerup
+	{
+		GameObject p = Obj(name);
+		p.tag = name;
+		Box(p, new Vector3(1, 1, 1), true);
+		T t = Add<T>(p);
+		t.sound = Clip(name + " pickup");
+		return t;
+	}
+
+	static GameObject WeaponPowerup(string name, GameObject weapon, GameObject replacement)
+	{
+		WeaponPowerup w = Powerup<WeaponPowerup>(name);
+		w.weapon = weapon;
+		w.replacementPowerup = replacement;
+		return w.gameObject;
+	}
+
+	static void BuildPowerups()
+	{
+		healthPowerup = Powerup<HealthPowerup>("HealthPowerup").gameObject;
+		bombPowerup = Powerup<BombPowerup>("BombPowerup").gameObject;
+		atomicPowerup = Powerup<AtomicPowerup>("AtomicPowerup").gameObject;
+		scatterUpgradePowerup = WeaponPowerup("ScatterUpgradePowerup", scatterUpgrade, null);
+		scatterPowerup = WeaponPowerup("ScatterPowerup", weapons[5], scatterUpgradePowerup);
+		shrinkUpgradePowerup = WeaponPowerup("ShrinkUpgradePowerup", shrinkUpgrade, null);
+		shrinkPowerup = WeaponPowerup("ShrinkPowerup", weapons[4], shrinkUpgradePowerup);
+	}
+
+	static Tutorial Tutorial()
+	{
+		Tutorial t = Add<Tutorial>(Obj("Tutorial"));
+		t.daffy = Tex("daffy tip");
+		t.marvin = Tex("marvin tip");
+		t.pages = new Tutorial.Page[2];
+		string[] texts = { "Movement", "Fire Weapon" };
+		for (int i = 0; i < 2; i++)
+		{
+			t.pages[i] = new Tutorial.Page();
+			t.pages[i].text = texts[i];
+			t.pages[i].delay = 2;
+			t.pages[i].preDelay = 0.5f;
+		}
+		t.pages[1].waitType = global::Tutorial.WaitType.KeypressAfterDelay;
+		t.pages[1].key = "space";
+		return t;
+	}
+
+	static EnemySpawnDefinition Enemies(GameObject prefab, int total)
+	{
+		EnemySpawnDefinition e = new EnemySpawnDefinition();
+		e.enemyPrefab = prefab;
+		e.totalEnemySpawns = total;
+		e.maxEnemyCount = 3;
+		e.secondsForFirstSpawn = 1;
+		e.spawnChance = 0.5f;
+		return e;
+	}
+
+	static PowerupSpawnDefinition Powerups(GameObject prefab, float first)
+	{
+		PowerupSpawnDefinition p = new PowerupSpawnDefinition();
+		p.s_powerupPrefab = prefab;
+		p.secondsForFirstSpawn = first;
+		p.maxPickupsInGameAtOnce = 1;
+		return p;
+	}
+
+	static void LevelData(Level l, int index)
+	{
+		l.timeForBonus = 60 + 10 * index;
+		l.minimumSpawningRadius = 3;
+		l.color = new Color(1, 1 - index * 0.08f, 0.5f, 1);
+		List<EnemySpawnDefinition> enemies = new List<EnemySpawnDefinition> { Enemies(walkingRobot, 2 + index) };
+		if (index >= 2) enemies.Add(Enemies(flyingRobot, index / 2));
+		l.enemies = enemies.ToArray();
+		l.powerups = new[] { Powerups(healthPowerup, 10), Powerups(scatterPowerup, 5), Powerups(shrinkPowerup, 15), Powerups(atomicPowerup, 20), Powerups(bombPowerup, 25) };
+	}
+
+	static GameObject Globals()
+	{
+		GameObject go = Obj("Globals");
+		Globals g = Add<Globals>(go);
+		g.defaultCharacter = global::Globals.CharacterModel.Daffy;
+		g.winLevel = Clip("win level");
+		g.gameOver = Clip("game over");
+		g.shrinkDeath = Clip("shrink death");
+		g.otherDeath = Clip("other death");
+		g.blackness = Tex("blackness");
+		g.whiteness = Tex("whiteness");
+		g.winEffectPrefab = burst;
+		g.fadeOutTransitionPrefab = fadeOut;
+		g.shrinkDeathEffect = burst;
+		g.levelList = new Level[11];
+		for (int i = 0; i < g.levelList.Length; i++)
+		{
+			g.levelList[i] = Add<Level>(Obj("Level " + (i + 1), go.transform));
+			LevelData(g.levelList[i], i);
+		}
+		g.levelList[0].tutorial = tutorial;
+		g.survivalWaveList = new Wave[3];
+		for (int i = 0; i < g.survivalWaveList.Length; i++)
+		{
+			Wave w = Add<Wave>(Obj("Wave " + (i + 1), go.transform));
+			LevelData(w, i * 3);
+			w.waveLengthSeconds = 30;
+			g.survivalWaveList[i] = w;
+		}
+		g.mediumStartLevelID = 1;
+		g.hardStartLevelID = 2;
+		return go;
+	}
+
+	static void Hud(GameObject go)
+	{
+		InGameGUIManager h = Add<InGameGUIManager>(go);
+		h.daffyPict = Tex("daffy");
+		h.daffyAlert1Pict = Tex("daffy alert 1");
+		h.daffyAlert2Pict = Tex("daffy alert 2");
+		h.marvinPict = Tex("marvin");
+		h.marvinAlert1Pict = Tex("marvin alert 1");
+		h.marvinAlert2Pict = Tex("marvin alert 2");
+		h.healthBar = Tex("health bar");
+		h.healthBarFrame = Tex("health bar frame");
+		h.progressBar = Tex("progress bar");
+		h.progressBarFrame = Tex("progress bar frame");
+		h.scoreFrame = Tex("score frame");
+		h.playerHitScreenBorder = Tex("hit border");
+	}
+
+	// Scenes -----------------------------------------------------------------------------------
+
+	static void Common(bool onTitle)
+	{
+		GameObject camera = Obj("Main Camera");
+		camera.tag = "MainCamera";
+		Add<Camera>(camera);
+		camera.transform.position = new Vector3(0, 15, -15);
+		camera.transform.rotation = Quaternion.Euler(45, 0, 0);
+
+		GameObject help = Obj("HelpManager");
+		HelpManager h = Add<HelpManager>(help);
+		h.onTitle = onTitle;
+		h.helpButtonRect = new Rect(960, 10, 50, 50);
+		h.soundButtonSpacing = 10;
+		h.helpManagerPrefab = helpScreenPrefab;
+		h.inGameGUIManagerPrefab = hudPrefab;
+		h.UIClick = Crumb("click");
+
+		WBScoring scoring = Add<WBScoring>(Obj("WBScoring"));
+		scoring.site = scoreServer;
+	}
+
+	static void Music(GameObject go)
+	{
+		Add<AudioSource>(go);
+		Add<AudioSource>(go);
+		MusicManager m = Add<MusicManager>(go);
+		m.normalMusic = Engine.Clip("music", 120);
+		m.thatOtherMusic = Engine.Clip("other music", 120);
+	}
+
+	static void Titles()
+	{
+		Common(true);
+		Add<EnsureGlobals>(Obj("EnsureGlobals")).globalsPrefab = globalsPrefab;
+		TitleScreen(Obj("TitleScreenManager"));
+		LogoManager logo = Add<LogoManager>(Obj("LogoManager"));
+		logo.logo = Tex("logo");
+		ModelHolder holder = Add<ModelHolder>(Obj("ModelHolder"));
+		holder.daffyModel = (GameObject)UnityEngine.Object.Instantiate(daffyModel);
+		holder.marvinModel = (GameObject)UnityEngine.Object.Instantiate(marvinModel);
+		Music(Obj("MusicManager"));
+	}
+
+	static void Game()
+	{
+		Common(false);
+		GameObject m = Obj("+Managers");
+		Add<Managers>(m);
+		Add<GlobalsSignaler>(m).globalsPrefab = globalsPrefab;
+		// PauseManager hears OnStart before GameManager, whose OnStart unpauses to the kept time scale.
+		Add<PauseManager>(m);
+		GameManager gm = Add<GameManager>(m);
+		gm.atomicModeFade = Engine.Clip("atomic fade", 2);
+		Add<SpawnManager>(m);
+		PowerupManager pm = Add<PowerupManager>(m);
+		pm.spawnPoint = Obj("Powerup Spawn");
+		LevelCompleteScreen lcs = Add<LevelCompleteScreen>(m);
+		lcs.fadeInPrefab = fadeIn;
+		lcs.UIClick = Crumb("click");
+		lcs.trophy = Tex("trophy");
+		Add<Messager>(m);
+		Music(m);
+		TargetManager tm = Add<TargetManager>(m);
+		tm.crosshairNormal = (GUITexture)crosshair.GetComponent(typeof(GUITexture));
+		tm.crosshairTarget = (GUITexture)targetCrosshair.GetComponent(typeof(GUITexture));
+		Hud(Obj("In-Game GUI Manager", m.transform));
+		Add<PauseCameraManager>(Obj("PauseCameraManager", m.transform));
+
+		GameObject camera = GameObject.FindWithTag("MainCamera");
+		Add<CameraShake>(camera).angularRange = new Vector3(3, 3, 3);
+		Add<ColorCorrectionEffect>(camera);
+		Add<EdgeBlurEffect>(camera);
+		Add<GlowEffect>(camera);
+		GameObject extra = Obj("Extra Camera");
+		extra.tag = "ExtraCamera";
+		Add<Camera>(extra);
+		extra.transform.position = new Vector3(0, 5, -8);
+
+		GameObject player = Obj("Player");
+		player.tag = "Player";
+		player.layer = 8;
+		player.transform.position = new Vector3(0, 1, 0);
+		Add<CharacterController>(player);
+		Add<AudioSource>(player);
+		ModelablePlayer mp = Add<ModelablePlayer>(player);
+		mp.daffyModelPrefab = daffyModel;
+		mp.marvinModelPrefab = marvinModel;
+		mp.dodgeSound = Clip("dodge");
+		Add<NormalCharacterMotor>(player);
+		Add<PlatformCharacterController>(player);
+		Add<FireWeapon>(player).weaponList = weapons;
+		Add<PlayerHit>(player);
+		Add<VelocityTracker>(player);
+
+		GameObject floor = Obj("Floor");
+		floor.transform.position = new Vector3(0, -0.5f, 0);
+		Box(floor, new Vector3(60, 1, 60), false);
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject spawn = Obj("Respawn " + i);
+			spawn.tag = "Respawn";
+			spawn.transform.position = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 4, 15);
+		}
+	}
+}

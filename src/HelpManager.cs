@@ -67,7 +67,7 @@ public class HelpManager : MonoBehaviour {
 		// The game stays paused until LeaveHelpToGame clears the flag.
 		PauseManager.instance.paused = true;
 		
-		GameObject inGameGUIManager = GameObject.Find("InGameGUIManager");
+		GameObject inGameGUIManager = GameObject.Find("In-Game GUI Manager");
 		if (inGameGUIManager)
 			inGameGUIManager.active = false;
 		

@@ -11,7 +11,8 @@ public static class Scenes
 	public static string scoreServer = "http://127.0.0.1:8077";
 
 	static GameObject globalsPrefab, titlePrefab, levelScreenPrefab, survivalScreenPrefab, helpScreenPrefab, hudPrefab;
-	static GameObject daffyModel, marvinModel, walkingRobot, flyingRobot, burst, fadeOut, fadeIn, crosshair, targetCrosshair;
+	public static GameObject walkingRobot, flyingRobot;
+	static GameObject dust, daffyModel, marvinModel, burst, fadeOut, fadeIn, crosshair, targetCrosshair;
 	public static GameObject[] weapons;
 	public static GameObject scatterUpgrade, shrinkUpgrade;
 	public static GameObject healthPowerup, bombPowerup, atomicPowerup, scatterPowerup, scatterUpgradePowerup, shrinkPowerup, shrinkUpgradePowerup;
@@ -83,7 +84,11 @@ public static class Scenes
 		burst = Obj("Burst");
 		Emitter(burst, false);
 		Add<ColorizeParticleBurst>(burst).colors = new[] { Color.red, Color.yellow, Color.green };
-		Add<DestroyAfterDelay>(burst);
+		Add<DestroyAfterDelay>(burst).delay = 2;
+		dust = Obj("Dust");
+		Emitter(dust, false);
+		Add<ParticleAnimator>(dust);
+		Add<DisentegrationParticles>(dust);
 
 		fadeOut = Transition("Fade Out", false);
 		fadeIn = Transition("Fade In", true);
@@ -98,8 +103,10 @@ public static class Scenes
 		tutorial = Tutorial();
 
 		crosshair = Obj("Crosshair");
+		crosshair.tag = "Crosshair";
 		Add<GUITexture>(crosshair);
 		targetCrosshair = Obj("Target Crosshair");
+		targetCrosshair.tag = "Crosshair";
 		Add<GUITexture>(targetCrosshair);
 
 		globalsPrefab = Globals();
@@ -175,6 +182,7 @@ public static class Scenes
 	static GameObject Bullet(string name, bool rocket)
 	{
 		GameObject b = Obj(name);
+		b.tag = "Bullet";
 		b.layer = 2;
 		Rigidbody body = Add<Rigidbody>(b);
 		body.useGravity = false;
@@ -216,6 +224,7 @@ public static class Scenes
 	static GameObject ShrinkRay<T>(string name, int bolts) where T : ShrinkRayHandler
 	{
 		T h = Weapon<T>(name, "ShrinkRay");
+		h.damage = 5;
 		h.upgradedWeapon = bolts > 1;
 		h.gameObject.AddComponent(typeof(AudioSource));
 		for (int i = 0; i < bolts; i++)
@@ -275,16 +284,41 @@ public static class Scenes
 		Add<Shrinkable>(r);
 	}
 
+	// A blank mesh: the corners of a unit box, each on the one bone.
+	static Mesh BoxMesh()
+	{
+		Mesh m = new Mesh();
+		m.vertices = new Vector3[8];
+		for (int i = 0; i < 8; i++) m.vertices[i] = new Vector3(i & 1, (i >> 1) & 1, (i >> 2) & 1) - new Vector3(0.5f, 0.5f, 0.5f);
+		m.normals = (Vector3[])m.vertices.Clone();
+		m.boneWeights = new BoneWeight[8];
+		for (int i = 0; i < 8; i++) m.boneWeights[i].weight0 = 1;
+		m.bindposes = new[] { Matrix4x4.identity };
+		return m;
+	}
+
 	static GameObject WalkingRobot()
 	{
 		GameObject r = Obj("Walking Robot");
 		Robot(r, 100);
 		Add<CharacterController>(r);
-		States(r, 0.5f, "robot_run", "robot_pivotRight", "robot_pivotLeft", "robot_idle");
-		States(r, 1, "robot_attack");
+		States(r, 0.5f, "robot_run", "robot_pivotRight", "robot_pivotLeft", "robot_idle", "robot_back");
+		States(r, 1, "robot_attack1", "robot_attack2", "robot_attack3", "robot_attack4", "robot_attack5");
+		Add<RobotAnimations>(r).thisAnimation = r.animation;
 		RobotAIScript ai = Add<RobotAIScript>(r);
-		ai.attackAnimation = r.animation["robot_attack"].clip;
+		ai.attackAnimation = r.animation["robot_attack1"].clip;
 		ai.hitPlayer = Clip("robot hit");
+		DamageableRobot d = (DamageableRobot)r.GetComponent(typeof(DamageableRobot));
+		d.ragdollable = true;
+		d.thisBody = Add<Rigidbody>(Obj("Body", r.transform));
+		SkinnedMeshRenderer skin = Add<SkinnedMeshRenderer>(r);
+		skin.sharedMesh = BoxMesh();
+		skin.bones = new[] { r.transform };
+		RobotDisentegration dis = Add<RobotDisentegration>(r);
+		dis.particlePrefab = (ParticleEmitter)dust.GetComponent(typeof(ParticleEmitter));
+		dis.leftEye = Obj("Left Eye", r.transform).transform;
+		dis.rightEye = Obj("Right Eye", r.transform).transform;
+		dis.eyePrefab = burst;
 		return r;
 	}
 
@@ -295,7 +329,10 @@ public static class Scenes
 		Add<Rigidbody>(r).useGravity = false;
 		Box(r, new Vector3(1, 1, 1), false);
 		FlyingRobotAI ai = Add<FlyingRobotAI>(r);
-		ai.meshTransform = Obj("Mesh", r.transform).transform;
+		GameObject mesh = Obj("Mesh", r.transform);
+		ai.meshTransform = mesh.transform;
+		Add<MeshFilter>(mesh).mesh = BoxMesh();
+		Add<MeshDisentegration>(mesh).particlePrefab = (ParticleEmitter)dust.GetComponent(typeof(ParticleEmitter));
 		ai.laserL = Add<LineRenderer>(Obj("Laser L", r.transform));
 		ai.laserR = Add<LineRenderer>(Obj("Laser R", r.transform));
 		ai.laserSparks = Obj("Laser Sparks", r.transform);
@@ -505,7 +542,10 @@ public static class Scenes
 		Add<PauseCameraManager>(Obj("PauseCameraManager", m.transform));
 
 		GameObject camera = GameObject.FindWithTag("MainCamera");
-		Add<CameraShake>(camera).angularRange = new Vector3(3, 3, 3);
+		CameraShake shake = Add<CameraShake>(camera);
+		shake.angularRange = new Vector3(3, 3, 3);
+		shake.noiseSpeed = 2;
+		shake.quellRate = 3;
 		Add<ColorCorrectionEffect>(camera);
 		Add<EdgeBlurEffect>(camera);
 		Add<GlowEffect>(camera);

@@ -29,7 +29,7 @@ public class CameraShake : MonoBehaviour
 		s_Instance = this;
 	}
 	
-	private float quellRate;
+	public float quellRate;
 	public float noiseSpeed;
 	public Vector3 angularRange;
 	

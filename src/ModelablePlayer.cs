@@ -97,7 +97,7 @@ public class ModelablePlayer : MonoBehaviour {
         thisAnimation [characterModel + "idle1h"].wrapMode = WrapMode.ClampForever;
         thisAnimation [characterModel + "run1h"].wrapMode = WrapMode.ClampForever;
         thisAnimation [characterModel + "back1h"].wrapMode = WrapMode.ClampForever;
-        thisAnimation [characterModel + "knock"].wrapMode = WrapMode.Loop;
+        thisAnimation [characterModel + "knock"].wrapMode = WrapMode.Once;
 
         thisAnimation [characterModel + "idle2h"].wrapMode = WrapMode.ClampForever;
         thisAnimation [characterModel + "run2h"].wrapMode = WrapMode.ClampForever;
@@ -110,14 +110,14 @@ public class ModelablePlayer : MonoBehaviour {
         thisAnimation [characterModel + "lookDown"].wrapMode = WrapMode.ClampForever;
         thisAnimation [characterModel + "lookRight"].wrapMode = WrapMode.ClampForever;
         thisAnimation [characterModel + "lookLeft"].wrapMode = WrapMode.ClampForever;
-        thisAnimation [characterModel + "dodgeRight"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeRight2h"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeLeft"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeLeft2h"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeFront"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeFront2h"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeBack"].wrapMode = WrapMode.Loop;
-        thisAnimation [characterModel + "dodgeBack2h"].wrapMode = WrapMode.Loop;
+        thisAnimation [characterModel + "dodgeRight"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeRight2h"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeLeft"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeLeft2h"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeFront"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeFront2h"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeBack"].wrapMode = WrapMode.Once;
+        thisAnimation [characterModel + "dodgeBack2h"].wrapMode = WrapMode.Once;
 
         // Setup layers
         thisAnimation [characterModel + "blink"].layer = 2;

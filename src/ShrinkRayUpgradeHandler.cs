@@ -77,13 +77,10 @@ public class ShrinkRayUpgradeHandler : ShrinkRayHandler {
 			dist = hit.distance;
 		}
 
-        // HitThing is called even when the ray hit nothing, so it receives a null collider in that
-        // case.
-        HitThing(hit.collider);
-
 		if (hit.collider == null) {
 			return false;
 		}
+        HitThing(hit.collider);
 		var tagged = hit.collider.gameObject.tag;
 		// Only Enemy or Punchable hits count as a landed bolt and light the emitter.
 		return tagged == "Enemy" || tagged == "Punchable";

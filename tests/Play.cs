@@ -36,3 +36,30 @@ static class Play
 		Click("New Game", 1);
 	}
 }
+
+static class Arena
+{
+	/// <summary>Level 1 with no spawning of its own, so a test places the robots.</summary>
+	public static void Quiet()
+	{
+		Play.NewGame();
+		Globals.currentLevel.enemies = new EnemySpawnDefinition[0];
+		Globals.currentLevel.powerups = new PowerupSpawnDefinition[0];
+	}
+
+	public static GameObject player { get { return GameManager.player; } }
+
+	/// <summary>A robot placed as SpawnManager places them, facing the player.</summary>
+	public static GameObject Robot(GameObject prefab, Vector3 position)
+	{
+		GameObject r = (GameObject)Object.Instantiate(prefab, position, Quaternion.identity);
+		r.transform.LookAt(player.transform);
+		GameManager.instance.enemyList.Add(r);
+		return r;
+	}
+
+	public static void Weapon(int index)
+	{
+		((FireWeapon)player.GetComponent(typeof(FireWeapon))).UpdateWeapon(Scenes.weapons[index]);
+	}
+}

@@ -112,10 +112,14 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool detectCollisions = true;
 		public float sleepVelocity, sleepAngularVelocity;
+		const float AngularDrag = 0.05f;
 
 		public Vector3 position { get { return transform.position; } }
 		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Engine.FixedStep; }
-		public void AddTorque(Vector3 torque) { if (!isKinematic) angularVelocity += torque * Engine.FixedStep; }
+		public void AddTorque(Vector3 torque)
+		{
+			if (!isKinematic) angularVelocity += new Vector3(torque.x / inertiaTensor.x, torque.y / inertiaTensor.y, torque.z / inertiaTensor.z) * Engine.FixedStep;
+		}
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
 			if (!isKinematic) velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Engine.FixedStep);
@@ -135,6 +139,7 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
+			angularVelocity *= 1 - AngularDrag * dt;
 			transform.position += velocity * dt;
 			transform.rotation = Quaternion.Euler(angularVelocity.x * Mathf.Rad2Deg * dt, angularVelocity.y * Mathf.Rad2Deg * dt, angularVelocity.z * Mathf.Rad2Deg * dt) * transform.rotation;
 		}

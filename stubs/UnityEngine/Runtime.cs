@@ -11,8 +11,9 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static float m_deltaTime;
-		public static float time { get; private set; }
+		static float m_deltaTime, m_time;
+		// Inside a fixed step, time is the fixed step's time.
+		public static float time { get { return Engine.inFixedStep ? fixedTime : m_time; } }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float timeScale = 1;
@@ -22,12 +23,12 @@ namespace UnityEngine
 		internal static void Advance()
 		{
 			m_deltaTime = Engine.FrameStep * timeScale;
-			time += m_deltaTime;
+			m_time += m_deltaTime;
 			timeSinceLevelLoad += m_deltaTime;
 			realtimeSinceStartup += Engine.FrameStep;
 		}
 
-		internal static void Reset() { time = realtimeSinceStartup = timeSinceLevelLoad = fixedTime = m_deltaTime = 0; timeScale = 1; }
+		internal static void Reset() { m_time = realtimeSinceStartup = timeSinceLevelLoad = fixedTime = m_deltaTime = 0; timeScale = 1; }
 	}
 
 	public class WaitForSeconds

@@ -191,7 +191,8 @@ public static class Scenes
 		if (rocket)
 		{
 			RocketHandler r = Add<RocketHandler>(b);
-			r.boom = burst;
+			r.boom = Obj("Boom", b.transform);
+			Emitter(r.boom, false);
 			r.fire = Obj("Fire", b.transform);
 			r.smoke = Emitter(Obj("Smoke", b.transform), true);
 			h = r;
@@ -217,6 +218,7 @@ public static class Scenes
 	{
 		T h = Weapon<T>(name, tag);
 		h.bullet = Bullet(name + " Bullet", rocket);
+		h.damage = 50;
 		h.oneHandedAnimations = !twoHanded;
 		return h.gameObject;
 	}
@@ -326,7 +328,9 @@ public static class Scenes
 	{
 		GameObject r = Obj("Flying Robot");
 		Robot(r, 150);
-		Add<Rigidbody>(r).useGravity = false;
+		Rigidbody body = Add<Rigidbody>(r);
+		body.useGravity = false;
+		Engine.Drag(body, 4);
 		Box(r, new Vector3(1, 1, 1), false);
 		FlyingRobotAI ai = Add<FlyingRobotAI>(r);
 		GameObject mesh = Obj("Mesh", r.transform);

@@ -10,7 +10,7 @@ public abstract class CharacterMotor : MonoBehaviour
 	public float alignAngle;
 	public bool grounded;
 	public bool jumping;
-	public float maxVelocityChange = 10;
+	public float maxVelocityChange = 1;
 	public float maxGroundedSpeed = 6;
 	public float gravity = 20;
 	public float speedFactor = 1;

@@ -7,6 +7,7 @@ static class Play
 	public static void Start(string scene, System.Action before = null, string prefs = null)
 	{
 		Engine.Reset();
+		Globals.currentScoreMultiplier = 1;
 		Scenes.Setup(prefs, null);
 		if (before != null) before();
 		Engine.Load(scene);

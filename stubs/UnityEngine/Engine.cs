@@ -47,6 +47,8 @@ namespace UnityEngine
 		public static List<string> drawn = new List<string>();
 		internal static List<string> drawing = new List<string>();
 		internal static string click;
+		/// <summary>The names of the clips played, in order.</summary>
+		public static List<string> sounds = new List<string>();
 		/// <summary>Every line Debug wrote.</summary>
 		public static List<string> log = new List<string>();
 
@@ -80,7 +82,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Live()) DestroyNow(go);
 			coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-			held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); drawn.Clear(); log.Clear();
+			held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); drawn.Clear(); log.Clear(); sounds.Clear();
 			click = null; mouseDown = false; pendingLevel = null;
 			Time.Reset();
 			Random.InitState(1);
@@ -353,6 +355,9 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		/// <summary>How fast a body's velocity dies away by itself, per second.</summary>
+		public static void Drag(Rigidbody body, float drag) { body.drag = drag; }
 
 		/// <summary>Blank assets for the host's placeholders.</summary>
 		public static AudioClip Clip(string name, float length) { AudioClip c = new AudioClip(); c.name = name; c.length = length; return c; }

@@ -98,19 +98,18 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1, pitch = 1, maxVolume = 1;
 		float playingUntil = -1;
-		internal static List<string> played = new List<string>();
 
 		public bool isPlaying { get { return clip != null && Time.realtimeSinceStartup < playingUntil; } }
 		public void Play()
 		{
 			if (clip == null) return;
 			playingUntil = Time.realtimeSinceStartup + clip.length;
-			played.Add(clip.name);
+			Engine.sounds.Add(clip.name);
 		}
 		public void Stop() { playingUntil = -1; }
-		public void PlayOneShot(AudioClip clip) { if (clip != null) played.Add(clip.name); }
+		public void PlayOneShot(AudioClip clip) { if (clip != null) Engine.sounds.Add(clip.name); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (clip != null) played.Add(clip.name); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { if (clip != null) Engine.sounds.Add(clip.name); }
 	}
 
 	public class Camera : Behaviour

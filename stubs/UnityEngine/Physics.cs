@@ -113,6 +113,7 @@ namespace UnityEngine
 		public bool detectCollisions = true;
 		public float sleepVelocity, sleepAngularVelocity;
 		const float AngularDrag = 0.05f;
+		internal float drag;
 
 		public Vector3 position { get { return transform.position; } }
 		public void AddForce(Vector3 force) { if (!isKinematic) velocity += force / mass * Engine.FixedStep; }
@@ -139,6 +140,7 @@ namespace UnityEngine
 		{
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
+			velocity *= Math.Max(0, 1 - drag * dt);
 			angularVelocity *= 1 - AngularDrag * dt;
 			transform.position += velocity * dt;
 			transform.rotation = Quaternion.Euler(angularVelocity.x * Mathf.Rad2Deg * dt, angularVelocity.y * Mathf.Rad2Deg * dt, angularVelocity.z * Mathf.Rad2Deg * dt) * transform.rotation;

@@ -331,6 +331,7 @@ public static class Scenes
 		Rigidbody body = Add<Rigidbody>(r);
 		body.useGravity = false;
 		Engine.Drag(body, 4);
+		((DamageableRobot)r.GetComponent(typeof(DamageableRobot))).thisBody = body;
 		Box(r, new Vector3(1, 1, 1), false);
 		FlyingRobotAI ai = Add<FlyingRobotAI>(r);
 		GameObject mesh = Obj("Mesh", r.transform);

@@ -8,8 +8,7 @@ public class MessagerTests
 	static void Scene()
 	{
 		Engine.Reset();
-		Engine.Scene("Messages", () => new GameObject("+Managers").AddComponent(typeof(Messager)));
-		Engine.Load("Messages");
+		new GameObject("+Managers").AddComponent(typeof(Messager));
 		Engine.Frame();
 	}
 

@@ -56,6 +56,7 @@ static class Arena
 		GameObject r = (GameObject)Object.Instantiate(prefab, position, Quaternion.identity);
 		r.transform.LookAt(player.transform);
 		GameManager.instance.enemyList.Add(r);
+		Engine.Frame();
 		return r;
 	}
 

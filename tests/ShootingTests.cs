@@ -78,8 +78,8 @@ public class ShootingTests
 	{
 		Arena.Quiet();
 		((FireWeapon)Arena.player.GetComponent(typeof(FireWeapon))).UpdateWeapon(Scenes.shrinkUpgrade);
-		GameObject left = Arena.Robot(Scenes.walkingRobot, new Vector3(-0.4f, 1, 10));
-		GameObject right = Arena.Robot(Scenes.walkingRobot, new Vector3(0.4f, 1, 10));
+		GameObject left = Arena.Robot(Scenes.walkingRobot, new Vector3(-0.3f, 1, 12));
+		GameObject right = Arena.Robot(Scenes.walkingRobot, new Vector3(0.9f, 1, 12));
 		Engine.Hold("space");
 		Engine.Seconds(0.1f);
 		Assert.True(left.transform.localScale.x < 1);

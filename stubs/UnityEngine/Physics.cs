@@ -73,7 +73,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		internal override Vector3 localSize { get { return new Vector3(radius * 2, height, radius * 2); } }
 
-		// Moves by the motion and comes to rest on the top of a solid collider below.
+		// Moves by the motion, comes to rest on the top of a solid collider below and is stopped by
+		// one at its side.
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 start = transform.position;
@@ -89,6 +90,14 @@ namespace UnityEngine
 				{
 					transform.position += new Vector3(0, hi.y - a.y, 0);
 					flags = CollisionFlags.CollidedBelow;
+				}
+				else if (Overlaps(c))
+				{
+					// Out along the shallower side.
+					float px = Math.Min(b.x - lo.x, hi.x - a.x), pz = Math.Min(b.z - lo.z, hi.z - a.z);
+					Vector3 away = transform.position - c.transform.position;
+					if (px < pz) transform.position += new Vector3(away.x < 0 ? -px : px, 0, 0);
+					else transform.position += new Vector3(0, 0, away.z < 0 ? -pz : pz);
 				}
 			}
 			float dt = Time.deltaTime;

@@ -1,0 +1,86 @@
+using UnityEngine;
+using Xunit;
+
+public class RobotTests
+{
+	[Fact]
+	public void SpawnManagerKeepsToTheLevelsTimingCapAndTotal()
+	{
+		Play.NewGame();
+		EnemySpawnDefinition walkers = Globals.currentLevel.enemies[0];
+		walkers.maxEnemyCount = 1;
+		Engine.Seconds(0.3f);
+		Assert.Empty(GameManager.instance.enemyList);
+		Engine.Seconds(6);
+		Assert.Single(GameManager.instance.enemyList);
+		Assert.Equal(walkers.totalEnemySpawns - 1, walkers.enemiesRemainingToSpawn);
+		GameObject first = GameManager.instance.enemyList[0];
+		first.BroadcastMessage("Die");
+		Engine.Seconds(6);
+		Assert.Single(GameManager.instance.enemyList);
+		Assert.Equal(0, walkers.enemiesRemainingToSpawn);
+		// Dropped below a Respawn point.
+		Assert.True(GameManager.instance.enemyList[0].transform.position.y < 4);
+	}
+
+	[Fact]
+	public void AWalkingRobotMarchesThenStrikesThePlayer()
+	{
+		Arena.Quiet();
+		GameObject robot = Arena.Robot(Scenes.walkingRobot, new Vector3(0, 1, 5));
+		for (int i = 0; i < 180 && GameManager.instance.getHP() == GameManager.instance.playerMaxHP; i++) Engine.Frame();
+		Engine.Frame();
+		Assert.True(robot.transform.position.z < 3);
+		Assert.Equal(GameManager.instance.playerMaxHP - 1, GameManager.instance.getHP());
+		Assert.True(Arena.player.transform.position.z < 0);
+		Assert.True(Arena.player.transform.forward.z > 0.9f);
+		Assert.True(ModelablePlayer.anim.IsPlaying(ModelablePlayer.knockback.name));
+		Assert.True(CameraShake.instance.enabled);
+		Assert.True(Play.Shows("hit border"));
+		Assert.Contains("robot hit", Engine.sounds);
+	}
+
+	[Fact]
+	public void AFlyingRobotHoversAndSweepsItsLaser()
+	{
+		Arena.Quiet();
+		GameObject robot = Arena.Robot(Scenes.flyingRobot, new Vector3(6, 3, 6));
+		LineRenderer laser = (LineRenderer)robot.transform.Find("Laser L").GetComponent(typeof(LineRenderer));
+		Engine.Seconds(3);
+		Assert.InRange(robot.transform.position.y, 1.5f, 4);
+		Assert.Equal(GameManager.instance.playerMaxHP, GameManager.instance.getHP());
+		bool fired = false;
+		for (int i = 0; i < 20 * 60 && GameManager.instance.getHP() == GameManager.instance.playerMaxHP; i++)
+		{
+			Engine.Frame();
+			fired |= laser.enabled;
+		}
+		Assert.True(fired);
+		Assert.Equal(GameManager.instance.playerMaxHP - 1, GameManager.instance.getHP());
+		Assert.True(ModelablePlayer.anim.IsPlaying(ModelablePlayer.knockback.name));
+	}
+
+	[Fact]
+	public void ADeadRobotScoresLeavesTheListAndGoes()
+	{
+		Arena.Quiet();
+		Globals.currentScoreMultiplier = 1.5f;
+		GameObject robot = Arena.Robot(Scenes.walkingRobot, new Vector3(0, 1, 8));
+		robot.BroadcastMessage("hitForDamage", 100);
+		Assert.Equal(150, Globals.score);
+		Assert.Empty(GameManager.instance.enemyList);
+		Assert.NotNull(GameObject.Find("Dust(Clone)"));
+		Engine.Frame();
+		Assert.False(robot);
+		Assert.Equal(1, GameManager.instance.robotsDestroyed);
+
+		GameObject flyer = Arena.Robot(Scenes.flyingRobot, new Vector3(0, 3, 8));
+		((DamageableRobot)flyer.GetComponent(typeof(DamageableRobot))).Die(DamageableRobot.DeathType.Ragdoll);
+		Assert.Equal(375, Globals.score);
+		Engine.Seconds(4);
+		Assert.True(flyer);
+		Engine.Seconds(1);
+		Assert.False(flyer);
+		Assert.Empty(GameManager.instance.enemyList);
+	}
+}

@@ -8,6 +8,7 @@ static class Play
 	{
 		Engine.Reset();
 		Globals.currentScoreMultiplier = 1;
+		Globals.character = 0;
 		Scenes.Setup(prefs, null);
 		if (before != null) before();
 		Engine.Load(scene);

@@ -538,6 +538,18 @@ public static class Scenes
 		lcs.fadeInPrefab = fadeIn;
 		lcs.UIClick = Crumb("click");
 		lcs.trophy = Tex("trophy");
+		lcs.platform = Tex("platform");
+		lcs.platformLight = Tex("platform light");
+		lcs.summaryScreen = Tex("summary");
+		lcs.tipScreen = Tex("tip screen");
+		lcs.unlockTip = Tex("unlock tip");
+		lcs.daffyTip = Tex("daffy tip");
+		lcs.marvinTip = Tex("marvin tip");
+		lcs.daffy = Tex("daffy captured");
+		lcs.marvin = Tex("marvin captured");
+		lcs.arm1 = Tex("arm");
+		lcs.buttonSize = new Vector2(200, 50);
+		lcs.loseColor = new Color(1, 0, 0, 0.75f);
 		Add<Messager>(m);
 		Music(m);
 		TargetManager tm = Add<TargetManager>(m);

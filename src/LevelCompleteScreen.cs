@@ -409,6 +409,53 @@ public class LevelCompleteScreen : MonoBehaviour
 		GUI.EndGroup();
 	}
 	
+	// Points for each whole second under the level's time for bonus, and for each HP left.
+	const int pointsPerSecondUnder = 10;
+	const int pointsPerHealthLeft = 100;
+	
+	/// <summary>
+	/// Opens the summary once Globals has recorded the level just won or lost. A win adds its
+	/// bonuses to the score; a loss gets none.
+	/// </summary>
+	void ShowLevelComplete()
+	{
+		// The tips are the help screen's lines.
+		tips = new string[] { "Marvin's robots are malfunctioning! Stop them from taking over the space station!",
+			"Jump/Tumble Modifier", "All Weapons Have An Upgraded Version", "Fires Multiple Shots",
+			"Atomizes the Robots By Shrinking", "Giant Pneumatic Boxing Glove", "Heal From Robot Attacks",
+			"Slow Down Time", "Destroy All Robots At Once" };
+		thisTipNumber = Random.Range(0, tips.Length);
+		levelNumber = Globals.lastLevelName;
+		bonusTime = 0;
+		bonusHealth = 0;
+		if (!Globals.failedLastLevel)
+		{
+			bonusTime = Mathf.Max(0, (int)(Globals.timeAllowedLastLevel - Globals.secondsLastLevel)) * pointsPerSecondUnder;
+			bonusHealth = Globals.healthLeft * pointsPerHealthLeft;
+			Globals.score += bonusTime + bonusHealth;
+		}
+		
+		guiStyleLeft = "SummaryLeft";
+		guiStyleLeftShadow = "SummaryLeftShadow";
+		guiStyleRight = "SummaryRight";
+		guiStyleRightShadow = "SummaryRightShadow";
+		guiStyleBottom = "LevelSummaryBottom";
+		guiStyleBottomShadow = "LevelSummaryBottomShadow";
+		// The labels take the left half of the summary box and the values the right half.
+		summaryBoxLeftRect = new Rect(summaryBoxRect.x, summaryBoxRect.y, summaryBoxRect.width / 2, summaryBoxRect.height);
+		summaryBoxRightRect = new Rect(summaryBoxRect.x + summaryBoxRect.width / 2, summaryBoxRect.y, summaryBoxRect.width / 2, summaryBoxRect.height);
+		buttonSpacing = 10;
+		smallButtonSize = new Vector2((buttonSize.x - buttonSpacing) / 2, buttonSize.y);
+		capturedPictRect = tipPictRect;
+		
+		timer = 0;
+		showComplete = false;
+		startTime = Time.realtimeSinceStartup;
+		if (fadeInPrefab)
+			Instantiate(fadeInPrefab);
+		showScreen = true;
+	}
+	
 	/// <summary>
 	/// Winning the whole game returns to the titles; any other result, win or loss, reloads the
 	/// game scene.

@@ -4,12 +4,12 @@ using UnityEngine;
 static class Play
 {
 	/// <summary>A fresh start; before runs once the prefs are loaded, as an earlier session would have left them.</summary>
-	public static void Start(string scene, System.Action before = null, string prefs = null)
+	public static void Start(string scene, System.Action before = null, string prefs = null, string scores = null)
 	{
 		Engine.Reset();
 		Globals.currentScoreMultiplier = 1;
 		Globals.character = 0;
-		Scenes.Setup(prefs, null);
+		Scenes.Setup(prefs, scores);
 		if (before != null) before();
 		Engine.Load(scene);
 		Engine.Frame();

@@ -40,6 +40,9 @@ namespace UnityEngine
 		public static Dictionary<string, string[]> axes = new Dictionary<string, string[]>();
 		public static Dictionary<string, string> buttons = new Dictionary<string, string>();
 
+		/// <summary>The web page around the player, against which relative URLs resolve; null outside a page.</summary>
+		public static string pageUrl;
+
 		/// <summary>The file PlayerPrefs persist in; null keeps them in memory.</summary>
 		public static string prefsPath { get { return PlayerPrefs.path; } set { PlayerPrefs.Load(value); } }
 
@@ -83,7 +86,7 @@ namespace UnityEngine
 			foreach (GameObject go in Live()) DestroyNow(go);
 			coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); drawn.Clear(); log.Clear(); sounds.Clear();
-			click = null; mouseDown = false; pendingLevel = null;
+			click = null; mouseDown = false; pendingLevel = null; pageUrl = null;
 			Time.Reset();
 			Random.InitState(1);
 			PlayerPrefs.Load(null);

@@ -157,7 +157,8 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			try { request = client.GetStringAsync(url); }
+			// A relative URL is taken from the page around the player, when there is one.
+			try { request = client.GetStringAsync(Engine.pageUrl == null ? new Uri(url) : new Uri(new Uri(Engine.pageUrl), url)); }
 			catch (Exception e) { request = Task.FromException<string>(e); }
 		}
 

@@ -24,13 +24,15 @@ public class LevelStartTests
 	{
 		string prefs = Path.GetTempFileName();
 		Play.Start("Game", null, prefs);
-		Globals.SetGameMode(Globals.GameMode.Levels, 9);
+		// Finishing the last level.
+		Globals.SetGameMode(Globals.GameMode.Levels, 10);
 		Globals.i.DoNextLevel();
 		Play.Start("Titles", null, prefs);
 		File.Delete(prefs);
 		Assert.Equal(10, Globals.i.playerHighestLevel);
 		Assert.True(Globals.unlockedSurvivalMode);
-		Assert.False(Globals.beatLevelMode);
+		Assert.True(Globals.beatLevelMode);
+		Assert.True(Play.Shows("trophy on"));
 		Assert.False(Play.Shows("Defeat Level 10 to Unlock"));
 	}
 

@@ -38,6 +38,9 @@ public class RobotTests
 		Assert.True(CameraShake.instance.enabled);
 		Assert.True(Play.Shows("hit border"));
 		Assert.Contains("robot hit", Engine.sounds);
+		// Once the knock is over the player can be hit again.
+		for (int i = 0; i < 300 && GameManager.instance.getHP() == GameManager.instance.playerMaxHP - 1; i++) Engine.Frame();
+		Assert.Equal(GameManager.instance.playerMaxHP - 2, GameManager.instance.getHP());
 	}
 
 	[Fact]

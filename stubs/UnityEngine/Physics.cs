@@ -25,7 +25,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Vector3 relativeVelocity;
-		internal Collider collider;
 	}
 
 	public class Collider : Component
@@ -204,8 +203,8 @@ namespace UnityEngine
 			Vector3 va = a.attachedRigidbody ? a.attachedRigidbody.velocity : Vector3.zero;
 			Vector3 vb = b.attachedRigidbody ? b.attachedRigidbody.velocity : Vector3.zero;
 			Collision ca = new Collision(), cb = new Collision();
-			ca.collider = b; ca.relativeVelocity = va - vb;
-			cb.collider = a; cb.relativeVelocity = vb - va;
+			ca.relativeVelocity = va - vb;
+			cb.relativeVelocity = vb - va;
 			a.gameObject.SendMessage("OnCollision" + phase, ca, SendMessageOptions.DontRequireReceiver);
 			if (b) b.gameObject.SendMessage("OnCollision" + phase, cb, SendMessageOptions.DontRequireReceiver);
 		}

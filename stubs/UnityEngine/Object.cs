@@ -86,8 +86,8 @@ namespace UnityEngine
 				foreach (Component c in components.ToArray())
 				{
 					Behaviour b = c as Behaviour;
-					if (value) Engine.Awaken(c);
-					else if (b != null && b.enabled && b.awoken) Engine.Send(b, "OnDisable", null, false);
+					if (!c.awoken) Engine.Awaken(c);
+					else if (b != null && b.enabled) Engine.Send(b, value ? "OnEnable" : "OnDisable", null, false);
 				}
 				if (!value) Engine.coroutines.RemoveAll(co => co.owner.gameObject == this);
 			}

@@ -16,7 +16,7 @@ public static class Scenes
 	public static GameObject[] weapons;
 	public static GameObject scatterUpgrade, shrinkUpgrade;
 	public static GameObject healthPowerup, bombPowerup, atomicPowerup, scatterPowerup, scatterUpgradePowerup, shrinkPowerup, shrinkUpgradePowerup;
-	public static Tutorial tutorial;
+	static Tutorial tutorial;
 	static bool ready;
 
 	/// <summary>Settings, prefabs and scenes; prefs is the PlayerPrefs file (null: memory only).</summary>

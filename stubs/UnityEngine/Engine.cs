@@ -140,7 +140,8 @@ namespace UnityEngine
 			if (pendingLevel != null) Load(pendingLevel);
 		}
 
-		internal static List<GameObject> Live() { return objects.FindAll(go => !go.destroyed); }
+		// A copy, since scripts create and destroy objects while it is walked; destroyed ones are already out.
+		internal static List<GameObject> Live() { return new List<GameObject>(objects); }
 
 		static void RunStarts()
 		{

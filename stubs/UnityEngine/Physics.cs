@@ -30,7 +30,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		internal bool enabled = true;
 		internal virtual Vector3 localSize { get { return Vector3.one; } }
 		internal Vector3 min { get { return transform.position - Vector3.Scale(localSize, transform.lossyScale) * 0.5f; } }
 		internal Vector3 max { get { return transform.position + Vector3.Scale(localSize, transform.lossyScale) * 0.5f; } }
@@ -167,7 +166,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.Live())
 				if (go.active)
 					foreach (Component c in go.components)
-						if (c is Collider && ((Collider)c).enabled && !c.destroyed) list.Add((Collider)c);
+						if (c is Collider && !c.destroyed) list.Add((Collider)c);
 			return list;
 		}
 

@@ -340,6 +340,7 @@ public static class Scenes
 		Add<MeshDisentegration>(mesh).particlePrefab = (ParticleEmitter)dust.GetComponent(typeof(ParticleEmitter));
 		ai.laserL = Add<LineRenderer>(Obj("Laser L", r.transform));
 		ai.laserR = Add<LineRenderer>(Obj("Laser R", r.transform));
+		ai.laserL.enabled = ai.laserR.enabled = false;
 		ai.laserSparks = Obj("Laser Sparks", r.transform);
 		ai.hoverRings = Obj("Hover Rings", r.transform);
 		ai.jet = Obj("Jet", r.transform);
@@ -524,9 +525,9 @@ public static class Scenes
 	static void Game()
 	{
 		Common(false);
+		Add<GlobalsSignaler>(Obj("GlobalsSignaler")).globalsPrefab = globalsPrefab;
 		GameObject m = Obj("+Managers");
 		Add<Managers>(m);
-		Add<GlobalsSignaler>(m).globalsPrefab = globalsPrefab;
 		// PauseManager hears OnStart before GameManager, whose OnStart unpauses to the kept time scale.
 		Add<PauseManager>(m);
 		GameManager gm = Add<GameManager>(m);
@@ -595,6 +596,13 @@ public static class Scenes
 			GameObject spawn = Obj("Respawn " + i);
 			spawn.tag = "Respawn";
 			spawn.transform.position = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 4, 15);
+			// Facing the centre, so robots march inward.
+			spawn.transform.rotation = Quaternion.Euler(0, 90 * i + 180, 0);
+			// A wall at this side of the floor's edge, beyond the player's 20-unit radius.
+			GameObject wall = Obj("Wall " + i);
+			wall.tag = "Wall";
+			wall.transform.position = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 2.5f, 30.5f);
+			Box(wall, i % 2 == 0 ? new Vector3(62, 6, 1) : new Vector3(1, 6, 62), false);
 		}
 	}
 }

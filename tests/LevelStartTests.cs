@@ -69,6 +69,6 @@ public class LevelStartTests
 		Play.Start("Titles", () => { PlayerPrefs.SetInt("HasSeenTutorialLevel0", 1); PlayerPrefs.SetInt("areTipsAlwaysOn", 1); });
 		Play.Click("Level Play", 1);
 		Play.Click("New Game", 1.5f);
-		Assert.True(Play.Shows("Movement"));
+		Assert.Single(Engine.drawn, "Movement");
 	}
 }

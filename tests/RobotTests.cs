@@ -24,6 +24,24 @@ public class RobotTests
 	}
 
 	[Fact]
+	public void SpawnedRobotsMarchTowardTheCentreAndStayOnTheFloor()
+	{
+		Play.NewGame();
+		EnemySpawnDefinition walkers = Globals.currentLevel.enemies[0];
+		walkers.maxEnemyCount = walkers.enemiesRemainingToSpawn = 4;
+		walkers.spawnChance = 1;
+		for (int i = 0; i < 600 && GameManager.instance.EnemyCount() < 4; i++) Engine.Frame();
+		GameObject[] robots = GameManager.instance.enemyList.ToArray();
+		Assert.Equal(4, robots.Length);
+		Engine.Seconds(2);
+		foreach (GameObject r in robots) Assert.True(Level(r).magnitude < 12);
+		Engine.Seconds(6);
+		foreach (GameObject r in robots) Assert.True(r.transform.position.y > 0 && Level(r).magnitude < 30);
+	}
+
+	static Vector3 Level(GameObject robot) { return Vector3.Scale(robot.transform.position, new Vector3(1, 0, 1)); }
+
+	[Fact]
 	public void AWalkingRobotMarchesThenStrikesThePlayer()
 	{
 		Arena.Quiet();
@@ -49,6 +67,7 @@ public class RobotTests
 		Arena.Quiet();
 		GameObject robot = Arena.Robot(Scenes.flyingRobot, new Vector3(6, 3, 6));
 		LineRenderer laser = (LineRenderer)robot.transform.Find("Laser L").GetComponent(typeof(LineRenderer));
+		Assert.False(laser.enabled);
 		Engine.Seconds(3);
 		Assert.InRange(robot.transform.position.y, 1.5f, 4);
 		Assert.Equal(GameManager.instance.playerMaxHP, GameManager.instance.getHP());

@@ -47,11 +47,12 @@ public class ShootingTests
 		Play.Press("space");
 		Engine.Seconds(0.6f);
 		Assert.Equal(5, Bullets());
-		// A rocket that expires explodes, then goes.
+		// A rocket that expires (at a wall or at the end of its life) explodes, then goes.
 		GameObject rocket = GameObject.Find("Scatter Gun Upgrade Rocket(Clone)");
-		Assert.False(rocket.transform.Find("Boom").gameObject.active);
-		Engine.Seconds(5);
-		Assert.True(rocket.transform.Find("Boom").gameObject.active);
+		GameObject boom = rocket.transform.Find("Boom").gameObject;
+		Assert.False(boom.active);
+		for (int i = 0; i < 600 && !boom.active; i++) Engine.Frame();
+		Assert.True(boom.active);
 		Engine.Seconds(3.2f);
 		Assert.False(rocket);
 	}

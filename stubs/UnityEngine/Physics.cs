@@ -132,14 +132,14 @@ namespace UnityEngine
 		{
 			if (!isKinematic) velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Engine.FixedStep);
 		}
-		// An impulse away from the centre, fading to nothing at the radius, lifted by upwardsModifier.
+		// A force over one step away from the centre, fading to nothing at the radius, lifted by upwardsModifier.
 		public void AddExplosionForce(float force, Vector3 center, float radius, float upwardsModifier)
 		{
 			Vector3 away = transform.position - center;
 			float d = away.magnitude;
 			if (isKinematic || d > radius) return;
 			Vector3 dir = (away.normalized + Vector3.up * upwardsModifier).normalized;
-			velocity += dir * (force * (1 - d / radius) / mass);
+			velocity += dir * (force * (1 - d / radius) / mass * Engine.FixedStep);
 		}
 		public void WakeUp() { }
 

@@ -593,15 +593,16 @@ public static class Scenes
 		Box(floor, new Vector3(60, 1, 60), false);
 		for (int i = 0; i < 4; i++)
 		{
+			Quaternion side = Quaternion.Euler(0, 90 * i, 0);
 			GameObject spawn = Obj("Respawn " + i);
 			spawn.tag = "Respawn";
-			spawn.transform.position = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 4, 15);
+			spawn.transform.position = side * new Vector3(0, 4, 15);
 			// Facing the centre, so robots march inward.
-			spawn.transform.rotation = Quaternion.Euler(0, 90 * i + 180, 0);
+			spawn.transform.rotation = side * Quaternion.Euler(0, 180, 0);
 			// A wall at this side of the floor's edge, beyond the player's 20-unit radius.
 			GameObject wall = Obj("Wall " + i);
 			wall.tag = "Wall";
-			wall.transform.position = Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 2.5f, 30.5f);
+			wall.transform.position = side * new Vector3(0, 2.5f, 30.5f);
 			Box(wall, i % 2 == 0 ? new Vector3(62, 6, 1) : new Vector3(1, 6, 62), false);
 		}
 	}

@@ -34,12 +34,12 @@ public class RobotTests
 		GameObject[] robots = GameManager.instance.enemyList.ToArray();
 		Assert.Equal(4, robots.Length);
 		Engine.Seconds(2);
-		foreach (GameObject r in robots) Assert.True(Level(r).magnitude < 12);
+		foreach (GameObject r in robots) Assert.True(OnLevelPlane(r).magnitude < 12);
 		Engine.Seconds(6);
-		foreach (GameObject r in robots) Assert.True(r.transform.position.y > 0 && Level(r).magnitude < 30);
+		foreach (GameObject r in robots) Assert.True(r.transform.position.y > 0 && OnLevelPlane(r).magnitude < 30);
 	}
 
-	static Vector3 Level(GameObject robot) { return Vector3.Scale(robot.transform.position, new Vector3(1, 0, 1)); }
+	static Vector3 OnLevelPlane(GameObject robot) { return Vector3.Scale(robot.transform.position, new Vector3(1, 0, 1)); }
 
 	[Fact]
 	public void AWalkingRobotMarchesThenStrikesThePlayer()

@@ -137,9 +137,7 @@ namespace UnityEngine
 		{
 			Vector3 away = transform.position - center;
 			float d = away.magnitude;
-			if (isKinematic || d > radius) return;
-			Vector3 dir = (away.normalized + Vector3.up * upwardsModifier).normalized;
-			velocity += dir * (force * (1 - d / radius) / mass * Engine.FixedStep);
+			if (d <= radius) AddForce((away.normalized + Vector3.up * upwardsModifier).normalized * (force * (1 - d / radius)));
 		}
 		public void WakeUp() { }
 

@@ -561,8 +561,9 @@ public static class Scenes
 
 		GameObject camera = GameObject.FindWithTag("MainCamera");
 		CameraShake shake = Add<CameraShake>(camera);
-		shake.angularRange = new Vector3(3, 3, 3);
-		shake.noiseSpeed = 2;
+		shake.angularRange = new Vector3(1, 1, 1);
+		// Fast enough that the noise changes every frame: a jitter that leaves the camera where it was.
+		shake.noiseSpeed = 4000;
 		shake.quellRate = 3;
 		Add<ColorCorrectionEffect>(camera);
 		Add<EdgeBlurEffect>(camera);
@@ -596,8 +597,9 @@ public static class Scenes
 			Quaternion side = Quaternion.Euler(0, 90 * i, 0);
 			GameObject spawn = Obj("Respawn " + i);
 			spawn.tag = "Respawn";
-			spawn.transform.position = side * new Vector3(0, 4, 15);
-			// Facing the centre, so robots march inward.
+			// At the floor's edge inside the wall, facing the centre: a walker's 20-unit march ends
+			// short of the centre, apart from the others'.
+			spawn.transform.position = side * new Vector3(0, 4, 27);
 			spawn.transform.rotation = side * Quaternion.Euler(0, 180, 0);
 			// A wall at this side of the floor's edge, beyond the player's 20-unit radius.
 			GameObject wall = Obj("Wall " + i);

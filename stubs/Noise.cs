@@ -62,24 +62,25 @@ public class FractalNoise
 		for (int i = 0; i < weights.Length; i++) weights[i] = (float)Math.Pow(lacunarity, -i * h);
 	}
 
-	/// <summary>Octaves summed, each weighted by those before it, so rough parts stay rough and calm parts calm.</summary>
+	/// <summary>
+	/// Octaves summed, each weighted by those before it plus offset, so rough parts stay rough and calm
+	/// parts calm; spread around 0.5, within 0 to 1.
+	/// </summary>
 	public float HybridMultifractal(float x, float y, float offset)
 	{
-		float result = (noise.Noise(x, y, 0) + offset) * weights[0];
-		float weight = result;
-		int i;
-		for (i = 1; i < (int)octaves; i++)
+		float signal = noise.Noise(x, y, 0);
+		float result = signal * weights[0], total = weights[0], weight = 1;
+		for (int i = 1; i <= (int)octaves; i++)
 		{
+			weight = Math.Min(Math.Max(weight * (signal + offset), 0), 1);
+			// The last octave counts by the fraction of octaves past the whole ones.
+			float share = i < (int)octaves ? 1 : octaves - (int)octaves;
 			x *= lacunarity;
 			y *= lacunarity;
-			weight = Math.Min(weight, 1);
-			float signal = (noise.Noise(x, y, 0) + offset) * weights[i];
-			result += weight * signal;
-			weight *= signal;
+			signal = noise.Noise(x, y, 0);
+			result += share * weight * signal * weights[i];
+			total += share * weights[i];
 		}
-		float remainder = octaves - (int)octaves;
-		if (remainder > 0)
-			result += remainder * noise.Noise(x * lacunarity, y * lacunarity, 0) * weights[i];
-		return result;
+		return Math.Min(Math.Max(0.5f + 0.5f * result / total, 0), 1);
 	}
 }

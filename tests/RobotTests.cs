@@ -24,9 +24,10 @@ public class RobotTests
 	}
 
 	[Fact]
-	public void SpawnedRobotsMarchTowardTheCentreAndStayOnTheFloor()
+	public void SpawnedWalkersMarchInwardThenEachComesToStrikeThePlayer()
 	{
 		Play.NewGame();
+		Arena.player.transform.position = new Vector3(-6, 1, -3);
 		EnemySpawnDefinition walkers = Globals.currentLevel.enemies[0];
 		walkers.maxEnemyCount = walkers.enemiesRemainingToSpawn = 4;
 		walkers.spawnChance = 1;
@@ -34,8 +35,16 @@ public class RobotTests
 		GameObject[] robots = GameManager.instance.enemyList.ToArray();
 		Assert.Equal(4, robots.Length);
 		Engine.Seconds(2);
-		foreach (GameObject r in robots) Assert.True(OnLevelPlane(r).magnitude < 12);
-		Engine.Seconds(6);
+		foreach (GameObject r in robots) Assert.True(OnLevelPlane(r).magnitude < 24);
+		// Walkers from opposite sides pass the centre apart and each reaches the player.
+		float[] nearest = { 99, 99, 99, 99 };
+		for (int i = 0; i < 20 * 60; i++)
+		{
+			Engine.Frame();
+			for (int r = 0; r < 4; r++)
+				nearest[r] = Mathf.Min(nearest[r], (OnLevelPlane(robots[r]) - OnLevelPlane(Arena.player)).magnitude);
+		}
+		foreach (float n in nearest) Assert.True(n < 3.5f);
 		foreach (GameObject r in robots) Assert.True(r.transform.position.y > 0 && OnLevelPlane(r).magnitude < 30);
 	}
 
@@ -46,6 +55,8 @@ public class RobotTests
 	{
 		Arena.Quiet();
 		GameObject robot = Arena.Robot(Scenes.walkingRobot, new Vector3(0, 1, 5));
+		Transform camera = Camera.main.transform;
+		Vector3 facing = camera.forward;
 		for (int i = 0; i < 180 && GameManager.instance.getHP() == GameManager.instance.playerMaxHP; i++) Engine.Frame();
 		Engine.Frame();
 		Assert.True(robot.transform.position.z < 3);
@@ -53,9 +64,13 @@ public class RobotTests
 		Assert.True(Arena.player.transform.position.z < 0);
 		Assert.True(Arena.player.transform.forward.z > 0.9f);
 		Assert.True(ModelablePlayer.anim.IsPlaying(ModelablePlayer.knockback.name));
-		Assert.True(CameraShake.instance.enabled);
 		Assert.True(Play.Shows("hit border"));
 		Assert.Contains("robot hit", Engine.sounds);
+		// The blow jitters the camera, which ends up facing where it did.
+		float shaken = 0;
+		for (; CameraShake.instance.enabled; Engine.Frame()) shaken = Mathf.Max(shaken, Vector3.Angle(facing, camera.forward));
+		Assert.True(shaken > 0.5f);
+		Assert.True(Vector3.Angle(facing, camera.forward) < 5);
 		// Once the knock is over the player can be hit again.
 		for (int i = 0; i < 300 && GameManager.instance.getHP() == GameManager.instance.playerMaxHP - 1; i++) Engine.Frame();
 		Assert.Equal(GameManager.instance.playerMaxHP - 2, GameManager.instance.getHP());

@@ -64,12 +64,14 @@ public class RobotTests
 		Assert.True(Arena.player.transform.position.z < 0);
 		Assert.True(Arena.player.transform.forward.z > 0.9f);
 		Assert.True(ModelablePlayer.anim.IsPlaying(ModelablePlayer.knockback.name));
+		Assert.True(CameraShake.instance.enabled);
 		Assert.True(Play.Shows("hit border"));
 		Assert.Contains("robot hit", Engine.sounds);
 		// The blow jitters the camera, which ends up facing where it did.
 		float shaken = 0;
-		for (; CameraShake.instance.enabled; Engine.Frame()) shaken = Mathf.Max(shaken, Vector3.Angle(facing, camera.forward));
+		for (int i = 0; i < 300 && CameraShake.instance.enabled; i++, Engine.Frame()) shaken = Mathf.Max(shaken, Vector3.Angle(facing, camera.forward));
 		Assert.True(shaken > 0.5f);
+		Assert.False(CameraShake.instance.enabled);
 		Assert.True(Vector3.Angle(facing, camera.forward) < 5);
 		// Once the knock is over the player can be hit again.
 		for (int i = 0; i < 300 && GameManager.instance.getHP() == GameManager.instance.playerMaxHP - 1; i++) Engine.Frame();

@@ -125,6 +125,7 @@ public static class Scenes
 		LevelScreenManager level = Add<LevelScreenManager>(levelScreenPrefab);
 		SurvivalScreenManager survival = Add<SurvivalScreenManager>(survivalScreenPrefab);
 		Platform(level);
+		level.tutorialToggleWide = level.tutorialToggleNarrow = new Rect(20, 500, 300, 40);
 		Platform(survival);
 		level.titleScreenManagerPrefab = survival.titleScreenManagerPrefab = TitleScreen(titlePrefab);
 	}
@@ -551,7 +552,9 @@ public static class Scenes
 		lcs.arm1 = Tex("arm");
 		lcs.buttonSize = new Vector2(200, 50);
 		lcs.loseColor = new Color(1, 0, 0, 0.75f);
-		Add<Messager>(m);
+		Messager messager = Add<Messager>(m);
+		messager.oneLineBoxRect = new Rect(312, 40, 400, 40);
+		messager.twoLineBoxRect = new Rect(312, 40, 400, 70);
 		Music(m);
 		TargetManager tm = Add<TargetManager>(m);
 		tm.crosshairNormal = (GUITexture)crosshair.GetComponent(typeof(GUITexture));

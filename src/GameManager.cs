@@ -254,7 +254,8 @@ public class GameManager : MonoBehaviour {
     if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
     {
       //Dump alpha into a glow.
-      if (ga.GetComponent(typeof(GlowEffect)) as GlowEffect)
+      // The glow's timing comes from the fade clip, so without one it is skipped.
+      if (ga.GetComponent(typeof(GlowEffect)) as GlowEffect && atomicModeFade)
       {
         var ge = (ga.GetComponent(typeof(GlowEffect)) as GlowEffect);
         var startGlow = ge.glowIntensity;
@@ -283,7 +284,7 @@ public class GameManager : MonoBehaviour {
         var start = Time.time;
         while (Time.time < start + .5f)
         {
-          var amount = (Time.time - start) / instance.atomicLength;
+          var amount = (Time.time - start) / .5f;
           amount = Mathf.Max(0f, Mathf.Min(amount, 1f));
           ege.blurIterations = (int)(10 * amount);
           yield return new WaitForSeconds(.01f);

@@ -236,8 +236,12 @@ public class Globals : MonoBehaviour
             s_currentLevel.Init();
         } else {
             // Past the last entry the index stays put and the same level is re-initialised, with
-            // wonTheGameLastLevel telling the summary screen the game is over.
-            PlayerPrefs.SetInt("playerBeatLevelMode", 1);
+            // wonTheGameLastLevel telling the summary screen the game is over. Only the last level,
+            // not the last survival wave, beats level mode.
+            if (gameMode == GameMode.Levels) {
+                PlayerPrefs.SetInt("playerBeatLevelMode", 1);
+                playerBeatLevelMode = true;
+            }
             wonTheGameLastLevel = true;
             s_currentLevel.Init();
         }
@@ -252,6 +256,7 @@ public class Globals : MonoBehaviour
             PlayerPrefs.SetInt("playerHighestLevel", playerHighestLevel);
             if (currentLevelID >= levelIDUnlocksSurvivalMode) {
                 PlayerPrefs.SetInt("playerUnlockedSurvivalMode", 1);
+                playerUnlockedSurvivalMode = true;
             }
             Managers.instance.BroadcastMessage("ShowLevelComplete");
         }

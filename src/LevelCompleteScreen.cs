@@ -100,7 +100,7 @@ public class LevelCompleteScreen : MonoBehaviour
 	/// </summary>
 	private int CountIntTicker(int value, int line)
 	{
-		float timeForLine = timer - line;
+		float timeForLine = timer - line*countupSeconds;
 		float reverseScaledTime = timeForLine/countupSeconds;
 		float placeInTime = Mathf.Min(reverseScaledTime, 1.0f);
 		return (int)(placeInTime * value);
@@ -108,7 +108,7 @@ public class LevelCompleteScreen : MonoBehaviour
 	
 	private float CountFloatTicker(float value, int line)
 	{
-		float timeForLine = timer - line;
+		float timeForLine = timer - line*countupSeconds;
 		float reverseScaledTime = timeForLine/countupSeconds;
 		float placeInTime = Mathf.Min(reverseScaledTime, 1.0f);
 		return placeInTime * value;

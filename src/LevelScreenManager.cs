@@ -36,8 +36,8 @@ public class LevelScreenManager : PlatformScreenManager
 	public string tutorialToggleStatus;
 	public bool areTipsAlwaysOn;
 	
-	private Rect tutorialToggleWide;
-	private Rect tutorialToggleNarrow;
+	public Rect tutorialToggleWide;
+	public Rect tutorialToggleNarrow;
 	public Vector3 tutorialToggleSlideAmount;
 	
 	public static LevelScreenManager instance

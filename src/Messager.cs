@@ -29,8 +29,8 @@ public class Messager : Dialog
 	void OnEnable() { s_Instance = this; }
 	
 	// Placement
-	private Rect oneLineBoxRect;
-	private Rect twoLineBoxRect;
+	public Rect oneLineBoxRect;
+	public Rect twoLineBoxRect;
 	
 	// Multiple Messages
 	private List<string> messages;

@@ -23,6 +23,7 @@ public class WBScoring : MonoBehaviour {
 	private bool ready = false;
 	private bool submitOk = false;
 	private bool submitDone = false;
+	private bool keyFailed = false;
 
     private System.Security.Cryptography.MD5 md5;
 	
@@ -142,6 +143,7 @@ public class WBScoring : MonoBehaviour {
 			Debug.Log ("Key obtained.");
 		} else {
 			result += "failure obtaining key.\n";
+			keyFailed = true;
 		}
 	}
 
@@ -169,6 +171,11 @@ public class WBScoring : MonoBehaviour {
 		// STEP TWO: Wait until the login process is complete (cookies are loaded, and we have a valid key)
 		while (!Cookies.instance.loaded || !ready) {
 			// check to see if we got cookies back yet, and also if the key login worked
+			if (keyFailed) {
+				// No key will come, so the score is not sent.
+				submitDone = true;
+				yield break;
+			}
 			yield return 1;
 		}
 

@@ -38,6 +38,7 @@ public class HelpTests
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Play.Shows("Score: 0"));
 		Play.Click("helpbutton");
+		Assert.False(Play.Shows("Score: 0"));
 		Play.Click("Main Menu", 0.1f);
 		Assert.Equal(0, Application.loadedLevel);
 	}

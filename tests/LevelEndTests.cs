@@ -80,6 +80,7 @@ public class LevelEndTests
 		Assert.True(Play.Shows("You have now unlocked survival mode!"));
 		Assert.True(Play.Shows("unlock tip"));
 		Assert.Equal(1, PlayerPrefs.GetInt("playerUnlockedSurvivalMode"));
+		Assert.True(Globals.unlockedSurvivalMode);
 		Play.Click("Next Level!", 0.1f);
 		Assert.True(Play.Shows("Level 11"));
 		Win();
@@ -130,6 +131,12 @@ public class LevelEndTests
 		Assert.False(LevelCompleteScreen.playingLevelCompleteStuff);
 		GameManager.instance.AddPoints(100);
 		Assert.Equal(150, Globals.score);
+		// The last wave goes on; it does not beat level mode.
+		((Wave)Globals.currentLevel).waveLengthSeconds = 1;
+		Engine.Seconds(1.1f);
+		Assert.True(Globals.wonTheGameLastLevel);
+		Assert.Equal(2, Globals.currentLevelIndex);
+		Assert.Equal(0, PlayerPrefs.GetInt("playerBeatLevelMode"));
 		GameManager.instance.setHP(0);
 		Engine.Seconds(1.6f);
 		Assert.Equal(0, Globals.currentLevelIndex);

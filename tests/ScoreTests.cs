@@ -58,6 +58,20 @@ public class ScoreTests
 	}
 
 	[Fact]
+	public void WithoutAKeyASubmitEndsUnsent()
+	{
+		ScoreServer server;
+		string url = Url(out server);
+		server.Stop();
+		Play.Start("Titles", null, null, url);
+		WBScoring scoring = WBScoring.instance;
+		scoring.SubmitScore(250);
+		Until(() => scoring.submitCompleted);
+		Assert.False(scoring.submitSucceeded);
+		Assert.Contains("failure obtaining key.", scoring.debugReport);
+	}
+
+	[Fact]
 	public void TheDebugKeysSubmitDumpClearAndHide()
 	{
 		ScoreServer server;

@@ -536,6 +536,8 @@ public static class Scenes
 		Add<SpawnManager>(m);
 		PowerupManager pm = Add<PowerupManager>(m);
 		pm.spawnPoint = Obj("Powerup Spawn");
+		// Clear of the floor, which blocks a spawn that touches it.
+		pm.spawnPoint.transform.position = new Vector3(0, 1, 0);
 		LevelCompleteScreen lcs = Add<LevelCompleteScreen>(m);
 		lcs.fadeInPrefab = fadeIn;
 		lcs.UIClick = Crumb("click");

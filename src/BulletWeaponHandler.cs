@@ -66,6 +66,7 @@ public class BulletWeaponHandler : WeaponHandler {
 		yield return new WaitForSeconds(delayBeforeShooting);
 			
 		if(muzzle == null) {
+			m_finishedShootin = true;
 			yield break;
 		}
 			

@@ -62,6 +62,10 @@ public class DamageableRobot : MonoBehaviour {
 	
 	public void hitForDamage( int damage, DeathType death )
 	{		
+		// A robot already dead, e.g. while it ragdolls, takes no more hits.
+		if (!IsAlive())
+			return;
+		
 		// Capping at maxHP lets negative damage heal without overfilling: at 90 HP, a hit of -30
 		// gives 100, not 120.
 		currentHP = Mathf.Min(currentHP - damage, maxHP);
@@ -79,13 +83,14 @@ public class DamageableRobot : MonoBehaviour {
 
 	public void Die( DeathType death )
 	{
+		currentHP = 0;
 		GameManager.instance.AddPoints (points);
 		
 		if(death == DeathType.Ragdoll)
 		{
 			BroadcastMessage("RagdollDeath");
 			
-			StartCoroutine(RagdollDeath());
+			StartCoroutine(RagdollDeathSequence());
 			
 			// Sound
 			AudioSource.PlayClipAtPoint(Globals.i.otherDeath, transform.position);
@@ -116,7 +121,8 @@ public class DamageableRobot : MonoBehaviour {
 
 	}
 	
-	public IEnumerator RagdollDeath()
+	// Not named RagdollDeath: the broadcast above would start it a second time.
+	public IEnumerator RagdollDeathSequence()
 	{
 		yield return new WaitForSeconds (0.1f);
 		setRagdoll(true);
@@ -159,8 +165,8 @@ public class DamageableRobot : MonoBehaviour {
 	
 	public void shrinkPoof( float poofOutPercentage )
 	{
-		// The robot dies once x scale reaches the threshold: with 0.2, a scale of 0.2 dies.
-		if( gameObject.transform.localScale.x <= poofOutPercentage )
+		// A live robot dies once x scale reaches the threshold: with 0.2, a scale of 0.2 dies.
+		if( IsAlive() && gameObject.transform.localScale.x <= poofOutPercentage )
 		{			
 			Die(DeathType.Shrinkage);
 		}

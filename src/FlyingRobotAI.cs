@@ -222,7 +222,7 @@ public class FlyingRobotAI : MonoBehaviour
 			}
 		}
 
-		Vector3 correction = CorrectionClamp(centeringExpVector + repulsionVector, correctionImpulseMax/body.mass);
+		Vector3 correction = CorrectionClamp(centeringExpVector + repulsionVector, correctionImpulseMax*body.mass);
 		rigidbody.AddForce(heightExp + correction + sliding);
 	}
 
@@ -236,7 +236,7 @@ public class FlyingRobotAI : MonoBehaviour
 		// Attacks only when nearly still (speed² < 0.3), off cooldown, and with the player first
 		// on the line of sight.
 		if (rigidbody.velocity.sqrMagnitude < 0.3f &&
-		    Time.time - timeOfLastAttack > attackCooldown && hitInfo.collider.gameObject == player)
+		    Time.time - timeOfLastAttack > attackCooldown && hitInfo.collider != null && hitInfo.collider.gameObject == player)
 		{
 			EnterState(AIState.AttackState);
 			// Runs the attack state in this same physics step.

@@ -35,6 +35,10 @@ public class PlatformCharacterController : MonoBehaviour {
             Quaternion camrot = Camera.main.transform.rotation;
             camrot.x = 0;
             camrot.z = 0;
+            // What is left is the camera's yaw, scaled down by its pitch; made a unit rotation again.
+            float camrotLength = Mathf.Sqrt (camrot.y * camrot.y + camrot.w * camrot.w);
+            camrot.y /= camrotLength;
+            camrot.w /= camrotLength;
 
             bool rawMagnitudeZero = false;
             Vector3 direction = new Vector3 (Input.GetAxisRaw ("Horizontal"), 0, Input.GetAxisRaw ("Vertical"));

@@ -22,7 +22,7 @@ public class PowerupManager : MonoBehaviour
     private static int PlayaLaya = LayerMask.NameToLayer("Player");
     //This mask is used in the spherecheck.
     //Add more layers with: 1 << LayerName
-    private static int spawnLayerMask = 1 << ignoreRaycastLayer | 1 << PlayaLaya;
+    private static int spawnLayerMask = ~(1 << ignoreRaycastLayer | 1 << PlayaLaya);
     
     public static PowerupManager instance {
         get {

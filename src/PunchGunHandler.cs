@@ -106,9 +106,9 @@ public class PunchGunHandler : WeaponHandler {
 
 		const float MAX_GLOVE_STRAY = 24f;
 		
-		Vector3 projectedGloveOffset = Util.ProjectOntoPlane(gt.position, gt.up);
+		Vector3 projectedGloveOffset = Util.ProjectOntoPlane(gt.position - playerTransform.position, gt.up);
 		if (projectedGloveOffset.sqrMagnitude > MAX_GLOVE_STRAY*MAX_GLOVE_STRAY &&
-		    Vector3.Dot(gt.position, projectedGloveOffset) > 0) {
+		    Vector3.Dot(gt.position - playerTransform.position, projectedGloveOffset) > 0) {
 			// have it return immediately
 			ReverseTheFist();
 		}
@@ -117,9 +117,10 @@ public class PunchGunHandler : WeaponHandler {
 	
 	public void ReverseTheFist() {
 		// Maps progress into the return phase so the glove starts back from where it is; e.g.
-		// currentTime 0.35 of attackTime 0.7 gives 0.5, jumping to 0.7 + 0.15.
+		// currentTime 0.14 of attackTime 0.7 gives 0.2, jumping to 0.7 + 0.8 * 0.3. A glove already
+		// on its way back keeps its course.
 		float percentage = currentTime/Mathf.Max(attackTime, currentTime);
-		currentTime = attackTime + percentage*returnTime;
+		currentTime = Mathf.Max(currentTime, attackTime + (1-percentage)*returnTime);
 	}
 	
 	public void GloveCollision(Collider other) {

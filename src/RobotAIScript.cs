@@ -109,9 +109,10 @@ public class RobotAIScript : MonoBehaviour
 		Vector3 relative = transform.InverseTransformPoint(targetPos);
 		// Signed yaw to the target in local space: positive means to the right.
 		float deg = Mathf.Atan2 (relative.x, relative.z) * Mathf.Rad2Deg;
-		// Rotation is illegal to go beyond 179 deg, so snatch back in if it goes over
+		// Rotation is illegal to go beyond 179 deg, so a target that far right is turned to by the
+		// left instead
 		if (deg >= 179.0f) {
-			deg = deg - 180.0f;
+			deg = deg - 360.0f;
 		}
 
 		// Clamp rotation to rotation speed

@@ -59,9 +59,8 @@ public class WeaponHandler : MonoBehaviour {
 			// Height is dropped so the cone test is horizontal only; targetingForward is assumed
 			// normalized.
 			difference.y = 0;
-			// The dot product is not clamped, so rounding slightly past ±1 makes Acos return NaN
-			// and the enemy is skipped.
-			double angle = Math.Acos(Vector3.Dot(targetingForward, difference.normalized));
+			// The dot product is clamped, so rounding slightly past ±1 cannot make Acos return NaN.
+			double angle = Math.Acos(Mathf.Clamp(Vector3.Dot(targetingForward, difference.normalized), -1f, 1f));
             // Degrees to radians: 5 degrees gives about 0.087 rad, a cone 10 degrees wide in
             // total.
             if(angle < this.degreesToAutoAim / 360 * Math.PI * 2) {
@@ -99,7 +98,7 @@ public class WeaponHandler : MonoBehaviour {
 		float best = float.PositiveInfinity;
 		Vector3 bestPos = Vector3.zero;
 		foreach(var trans in FindAllTargetPositions(targetingForward)) {
-			Vector3 displacement = targetingForward.normalized-trans;
+			Vector3 displacement = MuzzlePosition()-trans;
 			if(displacement.magnitude < best) {
 				best = displacement.magnitude ;
 				bestPos = trans;

@@ -3,6 +3,7 @@ using Xunit;
 
 public class MovingTests
 {
+	static NormalCharacterMotor motor { get { return (NormalCharacterMotor)Arena.player.GetComponent(typeof(NormalCharacterMotor)); } }
 	static ModelablePlayer model { get { return (ModelablePlayer)Arena.player.GetComponent(typeof(ModelablePlayer)); } }
 
 	[Fact]
@@ -14,6 +15,11 @@ public class MovingTests
 		Engine.Release("right");
 		Assert.True(Arena.player.transform.position.x > 0.5f);
 		Assert.True(Arena.player.transform.forward.x > 0.9f);
+		// A camera turned and pitched: "up" is its heading, at full length.
+		Camera.main.transform.rotation = Quaternion.Euler(45, 90, 0);
+		Engine.Hold("up");
+		Engine.Seconds(0.1f);
+		Assert.True((motor.desiredVelocity - new Vector3(1, 0, 0)).magnitude < 0.01f);
 	}
 
 	[Fact]

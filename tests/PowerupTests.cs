@@ -27,7 +27,7 @@ public class PowerupTests
 		Engine.Seconds(6);
 		GameObject[] spawned = GameObject.FindGameObjectsWithTag("HealthPowerup");
 		Assert.Single(spawned);
-		Assert.True(spawned[0].transform.position.magnitude <= Globals.currentLevel.minimumSpawningRadius);
+		Assert.True((spawned[0].transform.position - PowerupManager.instance.spawnPoint.transform.position).magnitude <= Globals.currentLevel.minimumSpawningRadius);
 		Engine.Seconds(10);
 		Assert.Single(GameObject.FindGameObjectsWithTag("HealthPowerup"));
 		Assert.Equal(1, health.spawnsThisLevel);

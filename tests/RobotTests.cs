@@ -100,11 +100,25 @@ public class RobotTests
 	}
 
 	[Fact]
+	public void AWalkingRobotTurnsToAPlayerRightBehindIt()
+	{
+		Arena.Quiet();
+		Vector3 start = Arena.player.transform.position + new Vector3(0, 0, 5);
+		GameObject robot = (GameObject)Object.Instantiate(Scenes.walkingRobot, start, Quaternion.identity);
+		((RobotAIScript)robot.GetComponent(typeof(RobotAIScript))).marchForwardDistance = 0;
+		GameManager.instance.enemyList.Add(robot);
+		Engine.Seconds(4);
+		Assert.True(robot.transform.forward.z < -0.9f);
+		Assert.True((robot.transform.position - Arena.player.transform.position).magnitude < 5);
+	}
+
+	[Fact]
 	public void ADeadRobotScoresLeavesTheListAndGoes()
 	{
 		Arena.Quiet();
 		Globals.currentScoreMultiplier = 1.5f;
 		GameObject robot = Arena.Robot(Scenes.walkingRobot, new Vector3(0, 1, 8));
+		robot.BroadcastMessage("hitForDamage", 100);
 		robot.BroadcastMessage("hitForDamage", 100);
 		Assert.Equal(150, Globals.score);
 		Assert.Empty(GameManager.instance.enemyList);
@@ -115,6 +129,10 @@ public class RobotTests
 
 		GameObject flyer = Arena.Robot(Scenes.flyingRobot, new Vector3(0, 3, 8));
 		((DamageableRobot)flyer.GetComponent(typeof(DamageableRobot))).Die(DamageableRobot.DeathType.Ragdoll);
+		Assert.Equal(375, Globals.score);
+		// While it ragdolls it is dead: hits and shrinking award nothing more.
+		flyer.BroadcastMessage("hitForDamage", 100);
+		flyer.BroadcastMessage("shrinkPoof", 2f);
 		Assert.Equal(375, Globals.score);
 		Engine.Seconds(4);
 		Assert.True(flyer);

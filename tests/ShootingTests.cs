@@ -88,6 +88,18 @@ public class ShootingTests
 	}
 
 	[Fact]
+	public void TheTargetIsTheRobotInTheConeNearestTheGun()
+	{
+		Arena.Quiet();
+		Arena.player.transform.position = new Vector3(0, 1, 19);
+		Arena.player.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Arena.Robot(Scenes.walkingRobot, new Vector3(0, 1, 1));
+		GameObject near = Arena.Robot(Scenes.walkingRobot, new Vector3(0, 1, 11));
+		FireWeapon fire = (FireWeapon)Arena.player.GetComponent(typeof(FireWeapon));
+		Assert.Equal(near.transform.position, fire.FindTargetPosition(Arena.player.transform.forward));
+	}
+
+	[Fact]
 	public void PunchGunPunchesRobotsAndComesBackFromWalls()
 	{
 		Arena.Quiet();
@@ -112,8 +124,25 @@ public class ShootingTests
 		wall.transform.position = new Vector3(0, 2, 3);
 		((BoxCollider)wall.AddComponent(typeof(BoxCollider))).size = new Vector3(4, 4, 0.2f);
 		Play.Press("space");
-		Engine.Seconds(0.4f);
+		// The glove comes back from where the wall stopped it.
+		float furthest = 0;
+		for (int i = 0; i < 24; i++, Engine.Frame()) furthest = Mathf.Max(furthest, glove.transform.position.z);
 		Assert.Contains("punch wall", Engine.sounds);
+		Assert.True(furthest < 3.5f);
 		Assert.True(glove.transform.position.z < 3.5f);
+	}
+
+	[Fact]
+	public void APunchNearTheArenasEdgeReachesItsFullLength()
+	{
+		Arena.Quiet();
+		Arena.Weapon(7);
+		GameObject glove = GameObject.Find("Glove");
+		Arena.player.transform.position = new Vector3(14, 1, -14);
+		Arena.player.transform.rotation = Quaternion.Euler(0, 135, 0);
+		Play.Press("space");
+		float reach = 0;
+		for (int i = 0; i < 42; i++, Engine.Frame()) reach = Mathf.Max(reach, (glove.transform.position - Arena.player.transform.position).magnitude);
+		Assert.True(reach > 9);
 	}
 }

@@ -94,8 +94,8 @@ public class DamageableRobot : MonoBehaviour {
 			
 			// Sound
 			AudioSource.PlayClipAtPoint(Globals.i.otherDeath, transform.position);
-			// This return skips the robotDestroyed broadcast below; RagdollDeath sends it after
-			// its delays.
+			// This return skips the robotDestroyed broadcast below; RagdollDeathSequence sends it
+			// after its delays.
 			return;
 		}
 		else if(death == DeathType.Shrinkage)

@@ -106,9 +106,10 @@ public class PunchGunHandler : WeaponHandler {
 
 		const float MAX_GLOVE_STRAY = 24f;
 		
-		Vector3 projectedGloveOffset = Util.ProjectOntoPlane(gt.position - playerTransform.position, gt.up);
+		Vector3 gloveOffset = gt.position - playerTransform.position;
+		Vector3 projectedGloveOffset = Util.ProjectOntoPlane(gloveOffset, gt.up);
 		if (projectedGloveOffset.sqrMagnitude > MAX_GLOVE_STRAY*MAX_GLOVE_STRAY &&
-		    Vector3.Dot(gt.position - playerTransform.position, projectedGloveOffset) > 0) {
+		    Vector3.Dot(gloveOffset, projectedGloveOffset) > 0) {
 			// have it return immediately
 			ReverseTheFist();
 		}

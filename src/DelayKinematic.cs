@@ -11,10 +11,10 @@ public class DelayKinematic : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		StartCoroutine(Coroutine());
+		StartCoroutine(SetKinematicAfterDelay());
 	}
 
-	IEnumerator Coroutine () {
+	IEnumerator SetKinematicAfterDelay () {
 		yield return new WaitForSeconds(delay);
 		var r= GetComponent(typeof(Rigidbody)) as Rigidbody;
 		// Requires a Rigidbody on this object.

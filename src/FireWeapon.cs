@@ -45,8 +45,8 @@ public class FireWeapon : MonoBehaviour {
 		}
 
 		// The prefab decides which hand container on the player model holds the weapon.
-		bool oneWeapon = (nextWeaponPrefab.GetComponent(typeof(WeaponHandler)) as WeaponHandler).oneHandedAnimations;
-		Transform weaponHolder = Util.Find(GameManager.player.transform, oneWeapon? "1 Handed Container" : "2 Handed Container").transform;
+		bool oneHanded = (nextWeaponPrefab.GetComponent(typeof(WeaponHandler)) as WeaponHandler).oneHandedAnimations;
+		Transform weaponHolder = Util.Find(GameManager.player.transform, oneHanded? "1 Handed Container" : "2 Handed Container").transform;
 		if (!weaponHolder) {
 			Debug.LogError("No weapon spot found on player model "+GameManager.player.name);
 		}

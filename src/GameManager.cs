@@ -237,18 +237,18 @@ public class GameManager : MonoBehaviour {
     }
     if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
     {
-      var cce = ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect;
-      var prevAmount = cce.blurIterations;
+      var ebe = ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect;
+      var prevAmount = ebe.blurIterations;
       var start = Time.time;
       while (Time.time < start + instance.atomicLength)
       {
         var amount = (Time.time - start) / instance.atomicLength;
         amount = Mathf.Max(0f, Mathf.Min(amount, 1f));
-        cce.blurIterations = (int)(1 - amount);
+        ebe.blurIterations = (int)(1 - amount);
         yield return new WaitForSeconds(.01f);
       }
       //Reset amount.
-      cce.blurIterations = prevAmount;
+      ebe.blurIterations = prevAmount;
     }
     //Grey mode here.
     if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
@@ -279,18 +279,18 @@ public class GameManager : MonoBehaviour {
       }
       if (ga.GetComponent(typeof(GlowEffect)) as GlowEffect)
       {
-        var ege = (ga.GetComponent(typeof(GlowEffect)) as GlowEffect);
-        var prevAmount = ege.blurIterations;
+        var ge = (ga.GetComponent(typeof(GlowEffect)) as GlowEffect);
+        var prevAmount = ge.blurIterations;
         var start = Time.time;
         while (Time.time < start + .5f)
         {
           var amount = (Time.time - start) / .5f;
           amount = Mathf.Max(0f, Mathf.Min(amount, 1f));
-          ege.blurIterations = (int)(10 * amount);
+          ge.blurIterations = (int)(10 * amount);
           yield return new WaitForSeconds(.01f);
         }
         //Reset amount.
-        ege.blurIterations = prevAmount;
+        ge.blurIterations = prevAmount;
       }
     }
     yield break;

@@ -80,7 +80,7 @@ public class Globals : MonoBehaviour
     public float hardScoreMultiplier = 2.0f;
     
     /// <summary>
-    /// Guards NextLevel0 against running the win sequence twice; cleared in DoNextLevel and Awake.
+    /// Guards StartNextLevel against running the win sequence twice; cleared in DoNextLevel and Awake.
     /// </summary>
     private bool winning = false;
     
@@ -265,12 +265,12 @@ public class Globals : MonoBehaviour
     /// Move to another level, doing all of the internal work that goes along with it.
     /// </summary>
     public static void NextLevel() {
-        s_Instance.NextLevel0();
+        s_Instance.StartNextLevel();
     }
     /// <summary>
     /// Signals that we are done with this level. All this work is done.
     /// </summary>
-    public void NextLevel0() {
+    public void StartNextLevel() {
 		// Repeated win signals within one level are ignored until DoNextLevel clears the flag.
 		if (winning) {
 			return;
@@ -295,23 +295,23 @@ public class Globals : MonoBehaviour
         GameManager.EndAtomicMode();
         float delay = 0.7f;
         float waitTime = delay;
-		Transform cameraTransform = GameManager.player.transform;
+		Transform playerTransform = GameManager.player.transform;
 		GameManager.player.audio.PlayOneShot(winLevel);
 		((ModelablePlayer)GameManager.player.GetComponent(typeof(ModelablePlayer))).Victory();
         yield return new WaitForSeconds(waitTime);
         // Nice probable spot explosion
         Instantiate(winEffectPrefab,
-                    cameraTransform.position + shift + cameraTransform.forward * 2.0f + cameraTransform.right * 2.0f,
-                    cameraTransform.rotation);
+                    playerTransform.position + shift + playerTransform.forward * 2.0f + playerTransform.right * 2.0f,
+                    playerTransform.rotation);
         yield return new WaitForSeconds(waitTime);
         Instantiate(winEffectPrefab,
-                    cameraTransform.position + shift + cameraTransform.forward * 2.0f - cameraTransform.right * 2.0f,
-                    cameraTransform.rotation);
+                    playerTransform.position + shift + playerTransform.forward * 2.0f - playerTransform.right * 2.0f,
+                    playerTransform.rotation);
         yield return new WaitForSeconds(waitTime);
         // Big explosion
         Instantiate(winEffectPrefab,
-                    cameraTransform.position + shift,
-                    cameraTransform.rotation);
+                    playerTransform.position + shift,
+                    playerTransform.rotation);
         yield return new WaitForSeconds(waitTime * 1.5f);
 
         // Send the robot back!

@@ -9,19 +9,19 @@ public class GlobalsSignaler : MonoBehaviour {
     public GameObject globalsPrefab;
     
     void Awake () {
-		GameObject el = GameObject.Find("/*Globals");
-        if (!el) {
-            el = Instantiate(globalsPrefab) as GameObject;
-            el.name = "*Globals";
+		GameObject globals = GameObject.Find("/*Globals");
+        if (!globals) {
+            globals = Instantiate(globalsPrefab) as GameObject;
+            globals.name = "*Globals";
         }
         // Send a message on the first level load
         gameObject.SendMessage("OnStart", SendMessageOptions.DontRequireReceiver);
-        OnScenelWasLoaded(Application.loadedLevel);
+        OnSceneWasLoaded(Application.loadedLevel);
     }
     /// <summary>
     /// Throws if no "/+Managers" object is in the scene.
     /// </summary>
-    void OnScenelWasLoaded (int level) {
+    void OnSceneWasLoaded (int level) {
         // Send a message for subsequent level loads.
         GameObject m = GameObject.Find("/+Managers");
         m.BroadcastMessage("OnStart", SendMessageOptions.DontRequireReceiver);

@@ -126,9 +126,9 @@ public class HelpScreenManager : MonoBehaviour {
 				UIClick.Play();
 				// Resume needs a scene object named "HelpManager" carrying a HelpManager
 				// component; without it this line throws when clicked.
-				GameObject HelpManagerObj = GameObject.Find("HelpManager");
-				var HelpManager = (HelpManager) HelpManagerObj.GetComponent(typeof(HelpManager));
-				HelpManager.LeaveHelpToGame();
+				GameObject helpManagerObject = GameObject.Find("HelpManager");
+				var helpManager = (HelpManager) helpManagerObject.GetComponent(typeof(HelpManager));
+				helpManager.LeaveHelpToGame();
 			}
 			// Main Menu sits at the anchor itself, left of Resume.
 			Rect mainMenuButton = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);

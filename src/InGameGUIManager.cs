@@ -35,7 +35,7 @@ public class InGameGUIManager : MonoBehaviour {
 	private Rect progressBarRect;
 	//Adjusts size of progress bar as needed. Should generally be the exact same as progressBarRect
 	private Rect progressBarCutoff;
-	private Rect progresssTextRect;
+	private Rect progressTextRect;
 	
 	public Texture scoreFrame;
 	private Rect scoreFrameRect;
@@ -75,7 +75,7 @@ public class InGameGUIManager : MonoBehaviour {
 		Screenx.baseHeight = 750;
 		// Copies the inspector position into the clip and text rects, then zeroes the bar so it
 		// draws at the clip group's origin.
-		progresssTextRect = progressBarRect;
+		progressTextRect = progressBarRect;
 		progressBarCutoff = progressBarRect;
 		progressBarRect.y = 0;
 		progressBarRect.x = 0;
@@ -147,15 +147,15 @@ public class InGameGUIManager : MonoBehaviour {
 		GUI.BeginGroup(healthBarFrameRect, healthBarFrame);
 		
 		//Health Bar
-		const float flashTime = 0.25f;
+		const float alertHealth = 0.25f;
 		// At or below a quarter of health the portrait switches to the alert image.
-		if (health <= flashTime){
+		if (health <= alertHealth){
 			GUI.DrawTexture(characterPictRect, alert1);			
 		}else{
 			GUI.DrawTexture(characterPictRect, charPict);			
 		}
 
-		if (health <= flashTime){
+		if (health <= alertHealth){
 			timer += Time.deltaTime;
 			// The second alert image fades in and out, alpha swinging between 0 and 0.75 as the
 			// timer grows.
@@ -184,7 +184,7 @@ public class InGameGUIManager : MonoBehaviour {
 		
 		//Progress Frame
 		Rect newProgressBarFrameRect = progressBarFrameRect;
-		newProgressBarFrameRect.x = Screenx.CenterOrienation(progressBarFrameRect);
+		newProgressBarFrameRect.x = Screenx.CenterOrientation(progressBarFrameRect);
 		GUI.BeginGroup(newProgressBarFrameRect, progressBarFrame);
 		
 		//Progress Bar
@@ -194,9 +194,9 @@ public class InGameGUIManager : MonoBehaviour {
 		GUI.DrawTexture(progressBarRect, progressBar);		
 		GUI.EndGroup();
 		
-		Rect progresssTextShadowRect = new Rect(progresssTextRect.x+1, progresssTextRect.y+1, progresssTextRect.width, progresssTextRect.height);
-		GUI.Label(progresssTextShadowRect, progressString, "labelshadow");
-		GUI.Label(progresssTextRect, progressString);
+		Rect progressTextShadowRect = new Rect(progressTextRect.x+1, progressTextRect.y+1, progressTextRect.width, progressTextRect.height);
+		GUI.Label(progressTextShadowRect, progressString, "labelshadow");
+		GUI.Label(progressTextRect, progressString);
 		
 		GUI.EndGroup();
 		

@@ -189,10 +189,10 @@ public class LevelScreenManager : PlatformScreenManager
 			platformGroupSlide = titleScreenManagerPrefab.platformGroup;
 			StartOutAnimation(delegate() 
 				{
-					PlatformScreenManager instance = (PlatformScreenManager) Instantiate(titleScreenManagerPrefab);
+					PlatformScreenManager titleScreen = (PlatformScreenManager) Instantiate(titleScreenManagerPrefab);
 					// The new title screen starts its platform from this screen's position, so the
 					// platform appears to carry over.
-					instance.platformGroupSlide = platformGroup;
+					titleScreen.platformGroupSlide = platformGroup;
 				}	
 			);
 		}

@@ -64,7 +64,7 @@ public class PauseManager : MonoBehaviour
         Screenx.ScaleGUIToHeight();
         
 		Rect g = groupRect;
-		g.x = Screenx.CenterOrienation(groupRect);
+		g.x = Screenx.CenterOrientation(groupRect);
         
         // Manual pause over-rides the "Spin Around" mode pause
 		if (paused && manualPause) {

@@ -19,10 +19,10 @@ public class PowerupManager : MonoBehaviour
     /// Static initialisers run once per domain, so both layers must exist in the project's layer
     /// settings.
     /// </summary>
-    private static int PlayaLaya = LayerMask.NameToLayer("Player");
+    private static int playerLayer = LayerMask.NameToLayer("Player");
     //This mask is used in the spherecheck.
     //Add more layers with: 1 << LayerName
-    private static int spawnLayerMask = ~(1 << ignoreRaycastLayer | 1 << PlayaLaya);
+    private static int spawnLayerMask = ~(1 << ignoreRaycastLayer | 1 << playerLayer);
     
     public static PowerupManager instance {
         get {
@@ -86,8 +86,8 @@ public class PowerupManager : MonoBehaviour
         if (!Physics.CheckSphere(choice, minSpawnDistance, spawnLayerMask)) {
             // Spawn a fresh one!
             GameObject prefabbie = powerup.powerupPrefab;        
-            GameObject trans = Instantiate(prefabbie, choice, transform.rotation) as GameObject;
-            GameManager.instance.AddPowerup(trans);
+            GameObject newPowerup = Instantiate(prefabbie, choice, transform.rotation) as GameObject;
+            GameManager.instance.AddPowerup(newPowerup);
             powerup.UpdateSpawnTimer();
             powerup.spawnsThisLevel++;//This one's active now.
         }

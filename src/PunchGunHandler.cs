@@ -132,9 +132,9 @@ public class PunchGunHandler : WeaponHandler {
 		}
 		
 		if (other.tag == "Enemy") {
-			DamageableRobot myThing = other.gameObject.GetComponent(typeof(DamageableRobot)) as DamageableRobot;
+			DamageableRobot robot = other.gameObject.GetComponent(typeof(DamageableRobot)) as DamageableRobot;
 			// Dead robots are skipped so they take no more hits or effects.
-			if (!myThing.IsAlive()) return;
+			if (!robot.IsAlive()) return;
 			
 			if (hitEnemy != null) {
 				GameManager.player.audio.PlayOneShot(hitEnemy);
@@ -145,7 +145,7 @@ public class PunchGunHandler : WeaponHandler {
 			}						
 			
 
-			myThing.punchForDamage(damage, force, range, upwardPunch);
+			robot.punchForDamage(damage, force, range, upwardPunch);
 		} else if (other.tag == "Player") {
 			return;
 		} else if (other.tag == "Punchable") {

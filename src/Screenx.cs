@@ -59,7 +59,7 @@ public class Screenx
 	/// <summary>
 	/// The x of r kept at the same place relative to the centre.
 	/// </summary>
-	public static float CenterOrienation(Rect r)
+	public static float CenterOrientation(Rect r)
 	{
 		return r.x + extraWidth / 2;
 	}

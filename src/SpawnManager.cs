@@ -51,8 +51,8 @@ public class SpawnManager : MonoBehaviour
                         GameObject prefabbie = enemy.enemyPrefab;
                         Vector3 thePosition = spawn.transform.position;
                         // Starts the enemy dropDownDistance below the spawn point.
-                        GameObject transform = (GameObject) Instantiate(prefabbie, thePosition - new Vector3(0.0f, dropDownDistance, 0.0f), spawn.transform.rotation);
-                        GameManager.instance.enemyList.Add(transform);
+                        GameObject newEnemy = (GameObject) Instantiate(prefabbie, thePosition - new Vector3(0.0f, dropDownDistance, 0.0f), spawn.transform.rotation);
+                        GameManager.instance.enemyList.Add(newEnemy);
                         enemy.lastSpawn = time;
                         enemy.enemiesRemainingToSpawn--;
                     }

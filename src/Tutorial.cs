@@ -138,7 +138,7 @@ public class Tutorial : Dialog
         Rect tr = textBox;
 
         Rect thisGroupRect = groupRect;
-        thisGroupRect.x = Screenx.CenterOrienation(groupRect);
+        thisGroupRect.x = Screenx.CenterOrientation(groupRect);
 
         GUI.BeginGroup(thisGroupRect, "");
         GUI.BeginGroup(tutorialBox,"", "box");

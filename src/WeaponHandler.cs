@@ -83,8 +83,8 @@ public class WeaponHandler : MonoBehaviour {
 
         // Falls back to the aim direction when no enemy is in the cone.
         Vector3 bestProbTarget = targetingForward;
-		foreach(var trans in FindAllTargetPositions(targetingForward)) {
-            Vector3 displacement = trans - MuzzlePosition();
+		foreach(var targetPosition in FindAllTargetPositions(targetingForward)) {
+            Vector3 displacement = targetPosition - MuzzlePosition();
             // The nearest enemy in the cone wins, not the one closest to the aim line.
             if(displacement.magnitude < dist) {
                 dist = displacement.magnitude;
@@ -97,11 +97,11 @@ public class WeaponHandler : MonoBehaviour {
 	public Vector3 FindTargetPosition(Vector3 targetingForward) {
 		float best = float.PositiveInfinity;
 		Vector3 bestPos = Vector3.zero;
-		foreach(var trans in FindAllTargetPositions(targetingForward)) {
-			Vector3 displacement = MuzzlePosition()-trans;
+		foreach(var targetPosition in FindAllTargetPositions(targetingForward)) {
+			Vector3 displacement = MuzzlePosition()-targetPosition;
 			if(displacement.magnitude < best) {
 				best = displacement.magnitude ;
-				bestPos = trans;
+				bestPos = targetPosition;
 			}
 		}
 		// Vector3.zero doubles as the no-target result, so a target exactly at the origin looks

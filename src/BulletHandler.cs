@@ -43,7 +43,7 @@ public class BulletHandler : MonoBehaviour {
 		}
 
 		if (col.attachedRigidbody) {
-			Rigidbody r = col.attachedRigidbody as Rigidbody;
+			Rigidbody r = col.attachedRigidbody;
 			// Impulse along the bullet's facing, applied at the bullet's position so off-centre
 			// hits also spin the body.
 			r.AddForceAtPosition(bulletForce * transform.forward, transform.position, ForceMode.Impulse);

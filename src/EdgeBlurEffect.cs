@@ -135,8 +135,8 @@ public class EdgeBlurEffect : MonoBehaviour {
 		GL.Begin (GL.QUADS);
 		
 		// quality 2 gives cells of 0.5, a 2x2 grid of quads.
-		float sx = 1.0f/((float)xSize);
-		float sy = 1.0f/((float)ySize);
+		float sx = 1.0f/xSize;
+		float sy = 1.0f/ySize;
 		
 		for( int i = 0 ; i < xSize ; i++ ) {
 			for( int j = 0 ; j < ySize ; j++ ) {

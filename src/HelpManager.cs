@@ -50,7 +50,7 @@ public class HelpManager : MonoBehaviour {
 	public void EnterHelpScreen()
 	{
 		actualHelpScreen = (GameObject)Instantiate(helpManagerPrefab);
-		(((HelpScreenManager)actualHelpScreen.GetComponent(typeof(HelpScreenManager))) as HelpScreenManager).isFromTitles = onTitle;
+		((HelpScreenManager)actualHelpScreen.GetComponent(typeof(HelpScreenManager))).isFromTitles = onTitle;
 		GameObject logo = GameObject.Find("LogoManager");
 		if (logo)
 			logo.active = false;
@@ -72,7 +72,7 @@ public class HelpManager : MonoBehaviour {
 			inGameGUIManager.active = false;
 		
 		actualHelpScreen = (GameObject)Instantiate(helpManagerPrefab);
-		(((HelpScreenManager)actualHelpScreen.GetComponent(typeof(HelpScreenManager))) as HelpScreenManager).isFromTitles = onTitle;
+		((HelpScreenManager)actualHelpScreen.GetComponent(typeof(HelpScreenManager))).isFromTitles = onTitle;
 	}
 	
 	public void LeaveHelpToGame()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 [ExecuteInEditMode]
 public class LevelScreenManager : PlatformScreenManager
@@ -97,7 +96,7 @@ public class LevelScreenManager : PlatformScreenManager
 		{
 			areTipsAlwaysOn = !areTipsAlwaysOn;
 			// Stored as 1 or 0 to match the == 1 read in Start.
-			PlayerPrefs.SetInt("areTipsAlwaysOn", areTipsAlwaysOn ? (Int32)1 : (Int32)0);
+			PlayerPrefs.SetInt("areTipsAlwaysOn", areTipsAlwaysOn ? 1 : 0);
 			UIClick.Play();
 		}
 		

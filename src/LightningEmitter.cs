@@ -37,11 +37,11 @@ public class LightningEmitter : MonoBehaviour {
 		{
 			// i/zigs runs from 0 to (zigs-1)/zigs; with 100 zigs the last point sits at 0.99 of
 			// the way to the target.
-			Vector3 position = Vector3.Lerp (originPoint, targetPosition, oneOverZigs*(float)i);
+			Vector3 position = Vector3.Lerp (originPoint, targetPosition, oneOverZigs*i);
 			Vector3 offset = new Vector3 (noise.Noise (timex + position.x, timex + position.y, timex + position.z),noise.Noise (timey + position.x, timey + position.y, timey + position.z),noise.Noise (timez + position.x, timez + position.y, timez + position.z));
 			// Displacement grows with i, so the origin end stays fixed and the far end wanders
 			// most.
-			position += (offset*scale*((float)i*oneOverZigs))*(fadeMax/fade);
+			position += (offset*scale*(i*oneOverZigs))*(fadeMax/fade);
 			particles[i].position = position;
 			particles[i].color = Color.white;
 			particles[i].energy = 1.0f;

@@ -6,8 +6,7 @@ public class DrawGizmo : MonoBehaviour {
 
     void OnDrawGizmos()
     {
-        Color color = new Color(1f,1f,1,1f);
-        Gizmos.color = color;
+        Gizmos.color = Color.white;
         // DrawIcon looks the file up in the Gizmos folder.
         Gizmos.DrawIcon(transform.position, gizmoName+".psd");
     }

@@ -170,15 +170,13 @@ public class EdgeBlurEffect : MonoBehaviour {
 	
 	public float DistortX(float x, int iteration) {
 		float d = x-0.5f;
-		float ret = x + Mathf.Lerp(x, 0.5f, d / (iteration)) * blurDistance;
-		return ret;
+		return x + Mathf.Lerp(x, 0.5f, d / (iteration)) * blurDistance;
 	}
 	
 	public float DistortY(float x,int iteration) {
 		// Points are pulled toward the centre more strongly near the edges. With blurDistance 1
 		// and iteration 1, x=0 gives a weight of 0.25, clamped to 0.2, so x=0 becomes 0.1, while
 		// x=0.5 stays put.
-		float ret = Mathf.Lerp(x, 0.5f, blurDistance * iteration * Mathf.Clamp((x-0.5f)*(x-0.5f),0,0.2f));
-		return ret;
+		return Mathf.Lerp(x, 0.5f, blurDistance * iteration * Mathf.Clamp((x-0.5f)*(x-0.5f),0,0.2f));
 	}
 }

@@ -68,8 +68,7 @@ public class FaceGrinderTransition : MonoBehaviour {
         // restore matrix before drawing the fullscreen blackness
         GUI.matrix = Matrix4x4.identity;
         // Alpha eases in as percentDone^1.5, e.g. about 0.35 at halfway.
-        var blackColor = new Color(0, 0, 0, Mathf.Pow(percentDone, fadeExp));
-        GUI.color = blackColor;
+        GUI.color = new Color(0, 0, 0, Mathf.Pow(percentDone, fadeExp));
         var r = new Rect(0, 0, Screen.width, Screen.height);
         GUI.DrawTexture(r, blackness);
     }

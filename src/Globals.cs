@@ -293,8 +293,7 @@ public class Globals : MonoBehaviour
     private IEnumerator WaitAndAnimateLevelComplete() {
         Vector3 shift = Vector3.up * 0.5f;
         GameManager.EndAtomicMode();
-        float delay = 0.7f;
-        float waitTime = delay;
+        float waitTime = 0.7f;
 		Transform playerTransform = GameManager.player.transform;
 		GameManager.player.audio.PlayOneShot(winLevel);
 		((ModelablePlayer)GameManager.player.GetComponent(typeof(ModelablePlayer))).Victory();

@@ -129,16 +129,14 @@ public class InGameGUIManager : MonoBehaviour {
 		// Alpha is multiplied by 0.1 each OnGUI call, so 1.5 falls to 0.15 then 0.015 and the
 		// flash ends in about three calls.
 		if (hitAlpha > 0.01f){
-			Color color = new Color(1.0f, 1.0f, 1.0f, hitAlpha);
-			GUI.color = color;
+			GUI.color = new Color(1.0f, 1.0f, 1.0f, hitAlpha);
 			hitAlpha *= hitAlphaDecay;
 			// Drawn before scaling, so it uses raw screen pixels to cover the whole display.
 			Rect backgroundRect = new Rect(0, 0, Screen.width, Screen.height);
 			GUI.DrawTexture(backgroundRect, playerHitScreenBorder);	
 		}
 		
-		Color color2 = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-		GUI.color = color2;
+		GUI.color = Color.white;
 		
 		//Scale to height
 		Screenx.ScaleGUIToHeight();
@@ -159,13 +157,11 @@ public class InGameGUIManager : MonoBehaviour {
 			timer += Time.deltaTime;
 			// The second alert image fades in and out, alpha swinging between 0 and 0.75 as the
 			// timer grows.
-			Color alert = new Color(1.0f, 1.0f, 1.0f, Mathf.PingPong(timer, 0.75f));
-			GUI.color = alert;
+			GUI.color = new Color(1.0f, 1.0f, 1.0f, Mathf.PingPong(timer, 0.75f));
 			GUI.DrawTexture(characterPictRect, alert2);
 		}
 		
-		Color color3 = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-		GUI.color = color3;
+		GUI.color = Color.white;
 		
 		// Health is taken as a 0 to 1 fraction; at 0.4 the group shows 40 percent of the bar and
 		// clips the rest.

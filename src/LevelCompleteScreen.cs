@@ -210,19 +210,16 @@ public class LevelCompleteScreen : MonoBehaviour
 			// timeScale.
 			timer = Time.realtimeSinceStartup - startTime;
 			// Color for the "LOSE" screen
-			Color theColor = new Color(loseColor.r, loseColor.g, loseColor.b, 0.25f + Mathf.PingPong(timer*0.5f, loseColor.a - 0.25f));
-			GUI.color = theColor;
+			GUI.color = new Color(loseColor.r, loseColor.g, loseColor.b, 0.25f + Mathf.PingPong(timer*0.5f, loseColor.a - 0.25f));
 			
 			Rect theFlashRect = new Rect(0,0, Screen.width, Screen.height);
 			GUI.DrawTexture(theFlashRect, Globals.white);
 			
 			// Resetting the color for the following draws.
-			Color flashReset = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-			GUI.color = flashReset;
+			GUI.color = Color.white;
 		}
 		
-		Color defaultColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-		GUI.color = defaultColor;
+		GUI.color = Color.white;
 		
 		GUI.skin = skin;
 		Screenx.ScaleGUIToHeight();
@@ -338,8 +335,7 @@ public class LevelCompleteScreen : MonoBehaviour
 
 			if (showComplete) 
 			{
-				Color red = new Color(1.0f, 0.0f, 0.0f, 1.0f);
-				GUI.color = red;
+				GUI.color = Color.red;
 				
 				Rect completedRectShadow = new Rect(summaryTextShadow.x, summaryTextShadow.y + 10.0f, summaryTextShadow.width, summaryTextShadow.height);
 				GUI.Label(completedRectShadow, Localization.Get("Try Again"), guiStyleBottomShadow);
@@ -347,8 +343,7 @@ public class LevelCompleteScreen : MonoBehaviour
 				Rect completedRect = new Rect(summaryBoxRect.x, summaryBoxRect.y + 10.0f, summaryBoxRect.width, summaryBoxRect.height);
 				GUI.Label(completedRect, Localization.Get("Try Again"), guiStyleBottom);
 				
-				Color white = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-				GUI.color = white;
+				GUI.color = Color.white;
 			}
 		}
 		

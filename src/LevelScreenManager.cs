@@ -116,7 +116,7 @@ public class LevelScreenManager : PlatformScreenManager
 		Texture trophyStatus = Globals.beatLevelMode ? trophyOn : trophyOff;
 		GUI.DrawTexture(iconRect, trophyStatus);
 		
-		GUI.color = new Vector4(1, 1, 1, 1);
+		GUI.color = Color.white;
 		GUI.EndGroup();
 	
 		

@@ -85,8 +85,7 @@ public class PowerupManager : MonoBehaviour
         // timer was not advanced.
         if (!Physics.CheckSphere(choice, minSpawnDistance, spawnLayerMask)) {
             // Spawn a fresh one!
-            GameObject prefabbie = powerup.powerupPrefab;        
-            GameObject newPowerup = Instantiate(prefabbie, choice, transform.rotation) as GameObject;
+            GameObject newPowerup = Instantiate(powerup.powerupPrefab, choice, transform.rotation) as GameObject;
             GameManager.instance.AddPowerup(newPowerup);
             powerup.UpdateSpawnTimer();
             powerup.spawnsThisLevel++;//This one's active now.

@@ -6,8 +6,7 @@ public class RobotSpawner : MonoBehaviour
 	
 	void OnDrawGizmos()
 	{
-		Color c = new Color(1,1,1,1);
-		Gizmos.color = c;
+		Gizmos.color = Color.white;
 		// Icon file is looked up by gizmoName plus ".psd".
 		Gizmos.DrawIcon (transform.position, gizmoName + ".psd");
 	}

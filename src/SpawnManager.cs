@@ -48,10 +48,9 @@ public class SpawnManager : MonoBehaviour
                     if (GameManager.instance.EnemyCount() < enemy.maxEnemyCount
                          && Random.value < enemy.spawnChance
                          && (enemy.enemiesRemainingToSpawn > 0)) {
-                        GameObject prefabbie = enemy.enemyPrefab;
                         Vector3 thePosition = spawn.transform.position;
                         // Starts the enemy dropDownDistance below the spawn point.
-                        GameObject newEnemy = (GameObject) Instantiate(prefabbie, thePosition - new Vector3(0.0f, dropDownDistance, 0.0f), spawn.transform.rotation);
+                        GameObject newEnemy = (GameObject) Instantiate(enemy.enemyPrefab, thePosition - new Vector3(0.0f, dropDownDistance, 0.0f), spawn.transform.rotation);
                         GameManager.instance.enemyList.Add(newEnemy);
                         enemy.lastSpawn = time;
                         enemy.enemiesRemainingToSpawn--;

@@ -94,7 +94,7 @@ public class SurvivalScreenManager : PlatformScreenManager
 		GUI.DrawTexture(screenManager.iconRect, screenManager.icon);
 
 		//Set alpha back to 1 else all alpha gui textures will shine through the platform group icons
-		GUI.color = new Vector4(1f,1f,1f,1);
+		GUI.color = Color.white;
 
 		GUI.EndGroup();
 				

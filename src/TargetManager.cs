@@ -16,12 +16,12 @@ public class TargetManager : MonoBehaviour {
     private WeaponHandler weaponScript;
 
     void Start() {
-        crosshairInstanceNormal1 = Instantiate(crosshairNormal, new Vector3(), Quaternion.identity) as GUITexture;
-        crosshairInstanceTarget1 = Instantiate(crosshairTarget, new Vector3(), Quaternion.identity) as GUITexture;
-        crosshairInstanceNormal2 = Instantiate(crosshairNormal, new Vector3(), Quaternion.identity) as GUITexture;
-        crosshairInstanceTarget2 = Instantiate(crosshairTarget, new Vector3(), Quaternion.identity) as GUITexture;
-        crosshairInstanceNormal3 = Instantiate(crosshairNormal, new Vector3(), Quaternion.identity) as GUITexture;
-        crosshairInstanceTarget3 = Instantiate(crosshairTarget, new Vector3(), Quaternion.identity) as GUITexture;
+        crosshairInstanceNormal1 = Instantiate(crosshairNormal, Vector3.zero, Quaternion.identity) as GUITexture;
+        crosshairInstanceTarget1 = Instantiate(crosshairTarget, Vector3.zero, Quaternion.identity) as GUITexture;
+        crosshairInstanceNormal2 = Instantiate(crosshairNormal, Vector3.zero, Quaternion.identity) as GUITexture;
+        crosshairInstanceTarget2 = Instantiate(crosshairTarget, Vector3.zero, Quaternion.identity) as GUITexture;
+        crosshairInstanceNormal3 = Instantiate(crosshairNormal, Vector3.zero, Quaternion.identity) as GUITexture;
+        crosshairInstanceTarget3 = Instantiate(crosshairTarget, Vector3.zero, Quaternion.identity) as GUITexture;
     }
 
     void Update() {

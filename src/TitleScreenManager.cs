@@ -138,7 +138,7 @@ public class TitleScreenManager : PlatformScreenManager
 		GUI.DrawTexture(screenManager.previewRect, screenManager.preview);
 		
 		//Set alpha back to 1 else all alpha gui textures will shine through the platform group icons
-		GUI.color = new Vector4(1f,1f,1f,1);
+		GUI.color = Color.white;
 		
 		/////////////////////////////////////////
 		//Switch Character Button
@@ -156,7 +156,7 @@ public class TitleScreenManager : PlatformScreenManager
 		GUI.DrawTexture(screenManager.switchCharacterRect, screenManager.buttonRightPulse);
 
 		//Set alpha back to 1 else all alpha gui textures will shine through the platform group icons
-		GUI.color = new Vector4(1f,1f,1f,1);
+		GUI.color = Color.white;
 
 		
 		//Better Light on the Platform

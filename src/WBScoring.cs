@@ -204,9 +204,7 @@ public class WBScoring : MonoBehaviour {
 	}
 	
 	string CryptWB(string score, string level, string opt1, string opt2) {
-		string returnVal = Crypt((key + gameID + username + score + level + opt1 + opt2).ToLower() + hashkey);
-
-		return returnVal;
+		return Crypt((key + gameID + username + score + level + opt1 + opt2).ToLower() + hashkey);
 	}
 
     string Crypt(string data)

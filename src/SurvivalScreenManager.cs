@@ -61,12 +61,10 @@ public class SurvivalScreenManager : PlatformScreenManager
 		
 	void OnGUI()
 	{
-		SurvivalScreenManager screenManager = this;
-		
-		GUI.skin = screenManager.skin;
+		GUI.skin = skin;
 	 	// One value drives the platform slide, the title fade and, through hermiteValue, the
 	 	// button slides.
-	 	float animationValue = screenManager.GetAnimationValue();
+	 	float animationValue = GetAnimationValue();
 		
 		// Hermite is for the buttons slide in
 		float hermiteValue = Mathfx.Hermite(1f,0f,animationValue);
@@ -74,24 +72,24 @@ public class SurvivalScreenManager : PlatformScreenManager
 		/////////////////////////////////////////
 		//Draw Platform Group	
 		Screenx.ScaleGUIToHeight();
-		Rect platformGroup = screenManager.GetPlatformRect(animationValue);
+		Rect platformGroup = GetPlatformRect(animationValue);
 		
 		GUI.BeginGroup(platformGroup);
 
 		//Draw Platform
-		GUI.DrawTexture(screenManager.platformRect, screenManager.platform);
+		GUI.DrawTexture(platformRect, platform);
 
 		//Draw the title
 		GUI.color = new Vector4(1f,1f,1f,animationValue);
         // The alpha set above fades the title, light beam and icon in step with the slide until
         // the colour is reset.
-        GUI.Box(screenManager.platformTextRect,Localization.Get("Survival Mode"));
+        GUI.Box(platformTextRect,Localization.Get("Survival Mode"));
 	
 		//Draw the Light Beam above the platform
-		GUI.DrawTexture(screenManager.platformLightLargeRect, screenManager.platformLightLarge);
+		GUI.DrawTexture(platformLightLargeRect, platformLightLarge);
 
 		//Draw the Preview Icon
-		GUI.DrawTexture(screenManager.iconRect, screenManager.icon);
+		GUI.DrawTexture(iconRect, icon);
 
 		//Set alpha back to 1 else all alpha gui textures will shine through the platform group icons
 		GUI.color = Color.white;
@@ -100,91 +98,91 @@ public class SurvivalScreenManager : PlatformScreenManager
 				
 		/////////////////////////////////////////
 		//Rect 1
-		Rect b1GroupRect = Screenx.AdjustPosition(screenManager.button1GroupRectWide, screenManager.button1GroupRectNarrow);	
+		Rect b1GroupRect = Screenx.AdjustPosition(button1GroupRectWide, button1GroupRectNarrow);	
 	
 		// The translate below is multiplied onto the current matrix, so each button group starts
 		// again from ScaleGUIToHeight and does not add to the previous group's offset.
 		Screenx.ScaleGUIToHeight();
 		// The offset is scaled by hermiteValue, so the group's resting position is its rect plus
 		// slideAmount times that value.
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.button1GroupSlideAmount*hermiteValue);
+		GUI.matrix *= Matrix4x4x.Translate(button1GroupSlideAmount*hermiteValue);
 		
 		//Button Group
 		GUI.BeginGroup(b1GroupRect);		
 		
-		GUI.DrawTexture(screenManager.armRect, screenManager.arm1);	
+		GUI.DrawTexture(armRect, arm1);	
 		
 		// Inside BeginGroup, so the anchor is relative to the button group, not the screen.
-		Rect menuButtonRect = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+		Rect menuButtonRect = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 		
 		// Easy
 		if (GUI.Button(menuButtonRect, Localization.Get("Easy")))
 		{
 			Debug.Log("Easy Clicked");
-			screenManager.StartOutAnimation(StartEasy);
+			StartOutAnimation(StartEasy);
 		}
 		
 		GUI.EndGroup();	
 		
 		/////////////////////////////////////////
 		//Rect 2
-		Rect b2GroupRect = Screenx.AdjustPosition(screenManager.button2GroupRectWide, screenManager.button2GroupRectNarrow);	
+		Rect b2GroupRect = Screenx.AdjustPosition(button2GroupRectWide, button2GroupRectNarrow);	
 	
 		Screenx.ScaleGUIToHeight();
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.button2GroupSlideAmount*hermiteValue);
+		GUI.matrix *= Matrix4x4x.Translate(button2GroupSlideAmount*hermiteValue);
 		
 		//Button Group
 		GUI.BeginGroup(b2GroupRect);
 		
-		GUI.DrawTexture(screenManager.armRect, screenManager.arm2);
+		GUI.DrawTexture(armRect, arm2);
 		
-		Rect medMenuButtonRect = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+		Rect medMenuButtonRect = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 		
 		// Medium
 		if (GUI.Button(medMenuButtonRect, Localization.Get("Medium")))
 		{
 			Debug.Log("Medium Clicked");
-			screenManager.StartOutAnimation(StartMedium);
+			StartOutAnimation(StartMedium);
 		}	
 		
 		GUI.EndGroup();
 		
 		/////////////////////////////////////////
 		//Rect 3
-		Rect b3GroupRect = Screenx.AdjustPosition(screenManager.button3GroupRectWide, screenManager.button3GroupRectNarrow);	
+		Rect b3GroupRect = Screenx.AdjustPosition(button3GroupRectWide, button3GroupRectNarrow);	
 	
 		Screenx.ScaleGUIToHeight();
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.button3GroupSlideAmount*hermiteValue);
+		GUI.matrix *= Matrix4x4x.Translate(button3GroupSlideAmount*hermiteValue);
 		
 		//Button Group
 		GUI.BeginGroup(b3GroupRect);
 
-		GUI.DrawTexture(screenManager.armRect, screenManager.arm3);
+		GUI.DrawTexture(armRect, arm3);
 							
-		Rect hardMenuButtonRect = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+		Rect hardMenuButtonRect = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 		
 		//  Hard
 		if (GUI.Button(hardMenuButtonRect, Localization.Get("Hard")))
 		{
 			Debug.Log("Hard Clicked");
-			screenManager.StartOutAnimation(StartHard);
+			StartOutAnimation(StartHard);
 		}										 								
 		
 		GUI.EndGroup();	
 
 		/////////////////////////////////////////
 		//Rect 4
-		Rect b4GroupRect = Screenx.AdjustPosition(screenManager.button4GroupRectWide, screenManager.button4GroupRectNarrow);	
+		Rect b4GroupRect = Screenx.AdjustPosition(button4GroupRectWide, button4GroupRectNarrow);	
 	
 		Screenx.ScaleGUIToHeight();
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.button4GroupSlideAmount*hermiteValue);
+		GUI.matrix *= Matrix4x4x.Translate(button4GroupSlideAmount*hermiteValue);
 		
 		//Button Group
 		GUI.BeginGroup(b4GroupRect);	
 		
 		// Only the width and height of backButtonRect are used. Its position comes from
 		// buttonAnchor like the other buttons.
-		Rect backButtonRect = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.backButtonRect.width, screenManager.backButtonRect.height); 
+		Rect backButtonRect = new Rect(buttonAnchor.x, buttonAnchor.y, this.backButtonRect.width, this.backButtonRect.height); 
 		
 		// Back
 		if (GUI.Button(backButtonRect, Localization.Get("Back"), "backbutton"))
@@ -193,7 +191,7 @@ public class SurvivalScreenManager : PlatformScreenManager
 			// Retargets this platform's slide toward the title screen's resting rect before
 			// sliding out, so the two platforms line up.
 			platformGroupSlide = titleScreenManagerPrefab.platformGroup;
-			screenManager.StartOutAnimation(Back);
+			StartOutAnimation(Back);
 		}
 
 		GUI.EndGroup();		

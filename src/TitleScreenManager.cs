@@ -90,12 +90,11 @@ public class TitleScreenManager : PlatformScreenManager
 	
 	void OnGUI()
 	{	
-		TitleScreenManager screenManager = this;
-		GUI.skin = screenManager.skin;
+		GUI.skin = skin;
 		
 		Screenx.ScaleGUIToHeight();
 				
-		float animationValue = screenManager.GetAnimationValue();
+		float animationValue = GetAnimationValue();
 		
 		// Hermite is for the buttons slide in
 		float hermiteValue = Mathfx.Hermite(1f,0f,animationValue);
@@ -103,15 +102,15 @@ public class TitleScreenManager : PlatformScreenManager
 		/////////////////////////////////////////
 		//Draw Full Screen
 		if(!Screen.fullScreen)
-			screenManager.fullScreenStatus = Localization.Get("Turn Fullscreen On");
+			fullScreenStatus = Localization.Get("Turn Fullscreen On");
 		else
-			screenManager.fullScreenStatus = Localization.Get("Turn Fullscreen Off");
+			fullScreenStatus = Localization.Get("Turn Fullscreen Off");
 		// Only the fullscreen button gets this translate. ScaleGUIToHeight is applied again below
 		// so the platform is not shifted by it.
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.fullscreenSlideAmount*hermiteValue);
-		Rect fullScreenRect = Screenx.AdjustPosition(screenManager.fullScreenWide, screenManager.fullScreenNarrow);
+		GUI.matrix *= Matrix4x4x.Translate(fullscreenSlideAmount*hermiteValue);
+		Rect fullScreenRect = Screenx.AdjustPosition(fullScreenWide, fullScreenNarrow);
 		// Full Screen Button
-		if (GUI.Button(fullScreenRect,screenManager.fullScreenStatus,"fullscreenbutton"))
+		if (GUI.Button(fullScreenRect,fullScreenStatus,"fullscreenbutton"))
 		{
 			// The label is rebuilt from Screen.fullScreen on every frame, so it follows the new
 			// state without being stored here.
@@ -123,19 +122,19 @@ public class TitleScreenManager : PlatformScreenManager
 
 		/////////////////////////////////////////
 		//Platform Group
-		Rect platformGroup = screenManager.GetPlatformRect(animationValue);
+		Rect platformGroup = GetPlatformRect(animationValue);
 		
 		GUI.BeginGroup(platformGroup);
 
 		//Platform
-		GUI.DrawTexture(screenManager.platformRect, screenManager.platform);
+		GUI.DrawTexture(platformRect, platform);
 		
 		//Better Light on the Platform
 		GUI.color = new Vector4(1f,1f,1f,animationValue);
-		GUI.DrawTexture(screenManager.platformLightSmallBackRect, screenManager.platformLightSmallBack);
+		GUI.DrawTexture(platformLightSmallBackRect, platformLightSmallBack);
 
 		//Draw the Preview Icon
-		GUI.DrawTexture(screenManager.previewRect, screenManager.preview);
+		GUI.DrawTexture(previewRect, preview);
 		
 		//Set alpha back to 1 else all alpha gui textures will shine through the platform group icons
 		GUI.color = Color.white;
@@ -144,7 +143,7 @@ public class TitleScreenManager : PlatformScreenManager
 		//Switch Character Button
 		
 		//Switch Model button
-		if (GUI.Button(screenManager.switchCharacterRect, Localization.Get("Switch Character"),"switch"))
+		if (GUI.Button(switchCharacterRect, Localization.Get("Switch Character"),"switch"))
 		{
 			SwitchModel();
 			UIClick.Play();
@@ -153,20 +152,20 @@ public class TitleScreenManager : PlatformScreenManager
 		// repeating every two seconds.
 		float pingpong = Mathf.PingPong(Time.time * 0.3f, 0.3f);
 		GUI.color = new Vector4(1f,1f,1f,pingpong);
-		GUI.DrawTexture(screenManager.switchCharacterRect, screenManager.buttonRightPulse);
+		GUI.DrawTexture(switchCharacterRect, buttonRightPulse);
 
 		//Set alpha back to 1 else all alpha gui textures will shine through the platform group icons
 		GUI.color = Color.white;
 
 		
 		//Better Light on the Platform
-		GUI.DrawTexture(screenManager.platformLightSmallFrontRect, screenManager.platformLightSmallFront);
+		GUI.DrawTexture(platformLightSmallFrontRect, platformLightSmallFront);
 
 		GUI.EndGroup();
 		
 		/////////////////////////////////////////
 		//Character Button Group
-		Rect characterButtonGroupRect = Screenx.AdjustPosition(screenManager.characterButtonGroupWide, screenManager.characterButtonGroupNarrow);
+		Rect characterButtonGroupRect = Screenx.AdjustPosition(characterButtonGroupWide, characterButtonGroupNarrow);
 		
 		GUI.BeginGroup(characterButtonGroupRect);
 
@@ -176,23 +175,23 @@ public class TitleScreenManager : PlatformScreenManager
 				
 		/////////////////////////////////////////
 		//Rect 1
-		Rect b1GroupRect = Screenx.AdjustPosition(screenManager.button1GroupRectWide, screenManager.button1GroupRectNarrow);	
+		Rect b1GroupRect = Screenx.AdjustPosition(button1GroupRectWide, button1GroupRectNarrow);	
 	
 		Screenx.ScaleGUIToHeight();
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.button1GroupSlideAmount*hermiteValue);
+		GUI.matrix *= Matrix4x4x.Translate(button1GroupSlideAmount*hermiteValue);
 		
 		//Button Group
 		GUI.BeginGroup(b1GroupRect);
 		
-		GUI.DrawTexture(screenManager.armRect, screenManager.arm1);
+		GUI.DrawTexture(armRect, arm1);
 		
-		Rect menuButtonRect = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+		Rect menuButtonRect = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 		// Play 
 		if (GUI.Button(menuButtonRect, Localization.Get("Level Play")))
 		{
 			// Points this platform's slide at the level screen's resting rect before sliding out.
 			platformGroupSlide = levelScreenManagerPrefab.platformGroup;
-			screenManager.StartOutAnimation(LoadLevelMode);
+			StartOutAnimation(LoadLevelMode);
 		}
 		
 		Texture icon;
@@ -202,16 +201,16 @@ public class TitleScreenManager : PlatformScreenManager
 		else
 			icon = trophyOff;
 		
-		GUI.DrawTexture(screenManager.iconRect, icon);
+		GUI.DrawTexture(iconRect, icon);
 		
 		GUI.EndGroup();	
 				
 		/////////////////////////////////////////
 		//Rect 2
-		Rect b2GroupRect = Screenx.AdjustPosition(screenManager.button2GroupRectWide, screenManager.button2GroupRectNarrow);	
+		Rect b2GroupRect = Screenx.AdjustPosition(button2GroupRectWide, button2GroupRectNarrow);	
 	
 		Screenx.ScaleGUIToHeight();
-		GUI.matrix *= Matrix4x4x.Translate(screenManager.button2GroupSlideAmount*hermiteValue);
+		GUI.matrix *= Matrix4x4x.Translate(button2GroupSlideAmount*hermiteValue);
 		
 		//Button Group
 		GUI.BeginGroup(b2GroupRect);
@@ -220,9 +219,9 @@ public class TitleScreenManager : PlatformScreenManager
 		//Survival Mode Enabled. 
 		if(Globals.unlockedSurvivalMode)
 		{
-			GUI.DrawTexture(screenManager.armRect, screenManager.arm2);
+			GUI.DrawTexture(armRect, arm2);
 			
-			Rect medMenuButtonRect = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+			Rect medMenuButtonRect = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 			// Survivor
 			if (GUI.Button(medMenuButtonRect, Localization.Get("Survival Mode")))
 			{
@@ -232,7 +231,7 @@ public class TitleScreenManager : PlatformScreenManager
 				// Proceed to game
 				if(Globals.unlockedSurvivalMode)
 				{
-					screenManager.StartOutAnimation(LoadSurvivalMode);
+					StartOutAnimation(LoadSurvivalMode);
 				}
 			}
 		}
@@ -240,30 +239,30 @@ public class TitleScreenManager : PlatformScreenManager
 		else
 		{
 			// Survival mode is disabled. Draw pretty disabled button.
-			GUI.DrawTexture(screenManager.armRect, screenManager.arm2Disabled);
+			GUI.DrawTexture(armRect, arm2Disabled);
 			
 			//Disable this button
-			Rect medMenuButtonRect1 = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+			Rect medMenuButtonRect1 = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 			// The return value is ignored, so this only draws. The three stacked buttons share one
 			// rect and layer the disabled look, the tip and the label.
 			GUI.Button(medMenuButtonRect1, "", "disabledbutton");
 				
-			GUI.DrawTexture(screenManager.iconRect, screenManager.lockOff);
+			GUI.DrawTexture(iconRect, lockOff);
 			
 			//Unlock tip box
-			Rect medMenuButtonRect2 = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+			Rect medMenuButtonRect2 = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 			GUI.Button(medMenuButtonRect2, Localization.Get("Defeat Level 10 to Unlock"), "unlocktip");
 			
 			//Unlock Survival Mode - Defeat Level 10 to unlock Survival Mode
-			Rect medMenuButtonRect3 = new Rect(screenManager.buttonAnchor.x, screenManager.buttonAnchor.y, screenManager.buttonSize.x, screenManager.buttonSize.y);
+			Rect medMenuButtonRect3 = new Rect(buttonAnchor.x, buttonAnchor.y, buttonSize.x, buttonSize.y);
 			GUI.Button(medMenuButtonRect3, Localization.Get("Survival Mode"), "unlockdefault");
 		}
 		
 		// Survival Lock Icon
 		if(!Globals.unlockedSurvivalMode)
-			GUI.DrawTexture(screenManager.iconRect, screenManager.lockOff);
+			GUI.DrawTexture(iconRect, lockOff);
 		else
-			GUI.DrawTexture(screenManager.iconRect, screenManager.lockOn);
+			GUI.DrawTexture(iconRect, lockOn);
 		
 		GUI.EndGroup();	
 	}

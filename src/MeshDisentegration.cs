@@ -25,11 +25,11 @@ public class MeshDisentegration : MonoBehaviour
 		*/
 		void Disintegrate ()
 		{
-				// The int cast truncates, so an emission range of 10 to 20 gives 10 to 19
-				// particles, and 20 only on an exact maximum.
 				ParticleEmitter emitter = Instantiate (particlePrefab) as ParticleEmitter;
 
 				// How many particles to generate?
+				// The int cast truncates, so an emission range of 10 to 20 gives 10 to 19
+				// particles, and 20 only on an exact maximum.
 				int emission = (int)Random.Range (emitter.minEmission, emitter.maxEmission);
 
 				// Create the particle array
@@ -37,13 +37,13 @@ public class MeshDisentegration : MonoBehaviour
 
 				// How many vertices the mesh has
 				int vertexCount = mesh.vertices.Length;
-				// Indices use the int Random.Range, which excludes its upper bound. The 0.1 jitter
-				// is added in local space before TransformPoint, so it scales with the object.
 				Transform t = transform;
 
 				// For each particle, generate a randomized particle based off its own properties
 				for (int i = 0; i < emission; i++) {
 						// Generate a vertex in the machine at random.
+						// Indices use the int Random.Range, which excludes its upper bound. The 0.1 jitter
+						// is added in local space before TransformPoint, so it scales with the object.
 						particles [i].position = t.TransformPoint (mesh.vertices [Random.Range (0, vertexCount)] + Random.insideUnitSphere * 0.1F);
 					
 						// Randomize energy, size and color, and assign to the particle object

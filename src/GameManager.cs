@@ -216,10 +216,10 @@ public class GameManager : MonoBehaviour {
 
   IEnumerator AtomicModeEffectsHandler()
   {
-    var ga = Globals.myCamera;
-    if (ga.GetComponent(typeof(ColorCorrectionEffect)) as ColorCorrectionEffect)
+    var cameraObject = Globals.myCamera;
+    if (cameraObject.GetComponent(typeof(ColorCorrectionEffect)) as ColorCorrectionEffect)
     {
-      var cce = ga.GetComponent(typeof(ColorCorrectionEffect)) as ColorCorrectionEffect;
+      var cce = cameraObject.GetComponent(typeof(ColorCorrectionEffect)) as ColorCorrectionEffect;
       var prevAmount = cce.saturation;
       var start = Time.time;
       // Each effect loop yields until it finishes, so the effects play one after another, not
@@ -235,9 +235,9 @@ public class GameManager : MonoBehaviour {
       //Reset the saturation to where it was.
       cce.saturation = prevAmount;
     }
-    if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
+    if (cameraObject.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
     {
-      var ebe = ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect;
+      var ebe = cameraObject.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect;
       var prevAmount = ebe.blurIterations;
       var start = Time.time;
       while (Time.time < start + instance.atomicLength)
@@ -251,13 +251,13 @@ public class GameManager : MonoBehaviour {
       ebe.blurIterations = prevAmount;
     }
     //Grey mode here.
-    if (ga.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
+    if (cameraObject.GetComponent(typeof(EdgeBlurEffect)) as EdgeBlurEffect)
     {
       //Dump alpha into a glow.
       // The glow's timing comes from the fade clip, so without one it is skipped.
-      if (ga.GetComponent(typeof(GlowEffect)) as GlowEffect && atomicModeFade)
+      if (cameraObject.GetComponent(typeof(GlowEffect)) as GlowEffect && atomicModeFade)
       {
-        var ge = (ga.GetComponent(typeof(GlowEffect)) as GlowEffect);
+        var ge = (cameraObject.GetComponent(typeof(GlowEffect)) as GlowEffect);
         var startGlow = ge.glowIntensity;
         var start = Time.time;
         while (Time.time < start + instance.atomicLength)
@@ -277,9 +277,9 @@ public class GameManager : MonoBehaviour {
         }
         ge.glowIntensity = startGlow;
       }
-      if (ga.GetComponent(typeof(GlowEffect)) as GlowEffect)
+      if (cameraObject.GetComponent(typeof(GlowEffect)) as GlowEffect)
       {
-        var ge = (ga.GetComponent(typeof(GlowEffect)) as GlowEffect);
+        var ge = (cameraObject.GetComponent(typeof(GlowEffect)) as GlowEffect);
         var prevAmount = ge.blurIterations;
         var start = Time.time;
         while (Time.time < start + .5f)
